@@ -1,0 +1,7 @@
+namespace ZW_OSM
+{
+	/// <summary>
+	/// A parameterless callback delegate.
+	/// </summary>
+	public delegate void Notify();
+}

@@ -1,0 +1,29 @@
+using ZwSoft.ZwCAD.Runtime;
+
+using ZWGIS.GML.Tests;
+using ZWGIS.WMS;
+
+namespace ZWGIS
+{
+	class UserTest_cmd
+	{
+		/// <summary>
+		/// The command name does not match the method name.
+		/// </summary>
+		[CommandMethod("WMSTest")]
+		public static void ExportDrillingHoles()
+		{
+			Test_ZWWMS_Import.Run();
+		}
+
+		[CommandMethod("GMLTest")]
+		public static void GMLTest()
+		{
+			T_GMLDrawer test = new T_GMLDrawer();
+			test.Initialize();
+			test.Evaluate();
+			test.Finalize();
+		}
+
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace ZWMS
+{
+    /// <summary>
+    /// Holds the selected map-service parameters. The localization argument is accepted but not
+    /// stored.
+    /// </summary>
+    public class ZWWMS_Map
+    {
+        public WMS.WMS_SelectedParams _wmsparams;
+        public Exception ES;
+
+        public ZWWMS_Map(WMS.WMS_SelectedParams wmsparams, string localization)
+        {
+            this._wmsparams = wmsparams;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using ZwSoft.ZwCAD.DatabaseServices;
+namespace ZWLibrary
+{
+	/// <summary>
+	/// Implementers return the object ids that pass their own filter.
+	/// </summary>
+	public interface IFilterable
+	{
+		ObjectIdCollection Filter();
+	}
+}
