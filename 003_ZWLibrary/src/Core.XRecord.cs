@@ -121,9 +121,9 @@ namespace ZWLibrary
 			if (dict == null) return;
 			if (!dict.Contains(key)) return;
 			Xrecord tableRecord = tr.GetObject(dict.GetAt(key), OpenMode.ForRead) as Xrecord;
-			// One string per entry, in stored order. The caller joins the slices that Append
-			// split.
-			foreach (var data in tableRecord.Data)
+			// One string per entry, in stored order, after the empty entry that Append creates the
+			// record with. The caller joins the slices that Append split.
+			foreach (var data in tableRecord.Data.AsArray().Skip(1))
 				result.Add(data.Value.ToString());
 		}
 		#endregion
