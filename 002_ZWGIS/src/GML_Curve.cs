@@ -43,13 +43,13 @@ namespace ZWGIS
             }
         }
 
-        protected System.Collections.Generic.List<GeoAPI.Geometries.Coordinate> ReadCoordinates(string coords_str)
+        protected System.Collections.Generic.List<NetTopologySuite.Geometries.Coordinate> ReadCoordinates(string coords_str)
         {
             // Splitting on single spaces turns double spaces into empty entries, which fail to
             // parse and are skipped by the catch below.
             var coords = coords_str.Split(" ".ToArray()).GetEnumerator();
 
-            System.Collections.Generic.List<GeoAPI.Geometries.Coordinate> coordinates = new System.Collections.Generic.List<GeoAPI.Geometries.Coordinate>();
+            System.Collections.Generic.List<NetTopologySuite.Geometries.Coordinate> coordinates = new System.Collections.Generic.List<NetTopologySuite.Geometries.Coordinate>();
             System.Globalization.NumberFormatInfo provider = System.Globalization.CultureInfo.InvariantCulture.NumberFormat;
             while (coords.MoveNext())
             {
@@ -63,8 +63,8 @@ namespace ZWGIS
                     // With an odd count, the last lone value fails here or parses again and is
                     // dropped.
                     coords.MoveNext();
-                    GeoAPI.Geometries.Coordinate coordinate =
-                        new GeoAPI.Geometries.Coordinate(
+                    NetTopologySuite.Geometries.Coordinate coordinate =
+                        new NetTopologySuite.Geometries.Coordinate(
                             double.Parse(coords.Current.ToString(), provider)
                             , Y
                         );

@@ -127,7 +127,7 @@ namespace ZWGIS
             }
         }
 
-        protected GeoAPI.Geometries.IGeometry Geometry(XmlNode gmlNode)
+        protected NetTopologySuite.Geometries.Geometry Geometry(XmlNode gmlNode)
         {
             var reader = new NetTopologySuite.IO.GML2.GMLReader();
             return reader.Read(gmlNode.OuterXml.ToString());

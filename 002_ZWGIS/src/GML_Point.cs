@@ -1,4 +1,4 @@
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries;
 using System.Xml;
 using ZwSoft.ZwCAD.DatabaseServices;

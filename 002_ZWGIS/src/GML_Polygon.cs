@@ -1,4 +1,4 @@
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 using NetTopologySuite.Geometries;
 using System;
 using System.Linq;
@@ -49,7 +49,7 @@ namespace ZWGIS
                 Draw(poly);
                 // Holes are drawn as separate closed polylines, so they are not linked to the
                 // outer boundary.
-                foreach (ILineString lr in geompolygon.InteriorRings)
+                foreach (LineString lr in geompolygon.InteriorRings)
                 {
                     Polygon inter = new Polygon(new LinearRing(lr.Coordinates.ToList().ToArray()));
                     Draw(inter);

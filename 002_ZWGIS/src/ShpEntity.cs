@@ -145,7 +145,7 @@ namespace ZWGIS
             else return false;
         }
 
-        public virtual GeoAPI.Geometries.IGeometry feature
+        public virtual NetTopologySuite.Geometries.Geometry feature
         { get; }
 
         public List<string> Attributes

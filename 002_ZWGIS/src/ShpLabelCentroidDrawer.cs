@@ -22,7 +22,7 @@ namespace ZWGIS
         /// </summary>
         protected override Point3d Location()
         {
-            GeoAPI.Geometries.IPoint p = _item.feature.Centroid;
+            NetTopologySuite.Geometries.Point p = _item.feature.Centroid;
             double z = p.Z;
             if (Double.IsNaN(z)) z = 0;
             return new Point3d(p.X, p.Y, z);

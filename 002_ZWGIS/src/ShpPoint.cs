@@ -11,7 +11,7 @@ namespace ZWGIS
         /// <summary>
         /// Z is dropped; only X and Y go into the NTS point.
         /// </summary>
-        public override GeoAPI.Geometries.IGeometry feature
+        public override NetTopologySuite.Geometries.Geometry feature
         {
             get
             {

@@ -9,17 +9,17 @@ namespace ZWGIS
     {
         public ShpPolyLine(ObjectId id, Transaction tr) : base(id, tr) {}
 
-        public override GeoAPI.Geometries.IGeometry feature
+        public override NetTopologySuite.Geometries.Geometry feature
         {
             get
             {
                 Polyline pl = Tr.GetObject(_id, OpenMode.ForRead) as Polyline;
-                GeoAPI.Geometries.Coordinate[] verts
-                    = new GeoAPI.Geometries.Coordinate[pl.NumberOfVertices];
+                NetTopologySuite.Geometries.Coordinate[] verts
+                    = new NetTopologySuite.Geometries.Coordinate[pl.NumberOfVertices];
                 for (int i = 0; i < pl.NumberOfVertices; i++)
                 {
                     Point3d p = pl.GetPoint3dAt(i);
-                    verts[i] = new GeoAPI.Geometries.Coordinate(p.X, p.Y, p.Z);
+                    verts[i] = new NetTopologySuite.Geometries.Coordinate(p.X, p.Y, p.Z);
                     
                 }
                 // A polyline needs at least two vertices, or the NTS LineString throws.

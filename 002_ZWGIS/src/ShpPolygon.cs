@@ -12,23 +12,23 @@ namespace ZWGIS
     {
         public ShpPolygon(ObjectId id, Transaction tr) : base(id, tr) {}
 
-        public override GeoAPI.Geometries.IGeometry feature
+        public override NetTopologySuite.Geometries.Geometry feature
         {
             get
             {
                 Polyline pl = Tr.GetObject(_id, OpenMode.ForRead) as Polyline;
-                List<GeoAPI.Geometries.Coordinate> verts = new List<GeoAPI.Geometries.Coordinate>();
+                List<NetTopologySuite.Geometries.Coordinate> verts = new List<NetTopologySuite.Geometries.Coordinate>();
                 for (int i = 0; i < pl.NumberOfVertices; i++)
                 {
                     Point3d p = pl.GetPoint3dAt(i);
-                    verts.Add(new GeoAPI.Geometries.Coordinate(p.X, p.Y, p.Z));
+                    verts.Add(new NetTopologySuite.Geometries.Coordinate(p.X, p.Y, p.Z));
                 }
                 // NTS rings must end where they start, so the first vertex is appended when the
                 // ends are more than 1e-4 apart.
                 if(pl.Closed &
                     verts[0].Distance(verts.Last()) > 1e-4)
                 {
-                    verts.Add(new GeoAPI.Geometries.Coordinate(verts[0]));
+                    verts.Add(new NetTopologySuite.Geometries.Coordinate(verts[0]));
                 }
                 // Circles are not Polylines, so pl is null for them and this throws.
                 return new NetTopologySuite.Geometries.Polygon(new NetTopologySuite.Geometries.LinearRing(verts.ToArray()));

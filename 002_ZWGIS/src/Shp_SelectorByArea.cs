@@ -7,7 +7,7 @@ using ZwSoft.ZwCAD.Geometry;
 
 using ZWLibrary;
 
-using GeoAPI.Geometries;
+using NetTopologySuite.Geometries;
 
 namespace ZWGIS
 {
@@ -51,7 +51,7 @@ namespace ZWGIS
         /// <summary>
         /// Flattens the geometry coordinates to Z = 0 points, in the same order as the boundary.
         /// </summary>
-        internal Point3dCollection Coordinates(IGeometry geometry)
+        internal Point3dCollection Coordinates(Geometry geometry)
         {
             var result = new Point3dCollection();
             geometry.Coordinates.ToList().ForEach(px => {

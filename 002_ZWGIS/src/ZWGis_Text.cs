@@ -2,6 +2,7 @@ using System;
 using System.Resources;
 using System.Text;
 using Library;
+using GIS;
 using System.Reflection;
 using System.IO;
 using System.Windows.Forms;

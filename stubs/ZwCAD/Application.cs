@@ -12,19 +12,19 @@ using ZwSoft.ZwCAD.Geometry;
 
 namespace ZwSoft.ZwCAD.ApplicationServices
 {
-	public class DocumentLock : IDisposable
+	public partial class DocumentLock : IDisposable
 	{
 		public void Dispose() { }
 	}
 
-	public class DocumentCollection
+	public partial class DocumentCollection
 	{
 		public Document MdiActiveDocument { get; internal set; }
 		public bool IsApplicationContext => false;
 		public int Count => MdiActiveDocument == null ? 0 : 1;
 	}
 
-	public class Document
+	public partial class Document
 	{
 		internal readonly Queue<string> Queued = new Queue<string>();
 		internal ViewTableRecord View = new ViewTableRecord();
@@ -84,7 +84,7 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 		}
 	}
 
-	public static class Application
+	public static partial class Application
 	{
 		static readonly Dictionary<string, object> _vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
 		{

@@ -7,7 +7,7 @@ namespace ZwSoft.ZwCAD.Colors
 	public enum ColorMethod { ByLayer = 192, ByBlock = 193, ByColor = 194, ByAci = 195, None = 200 }
 	public enum TransparencyMethod { ByLayer = 0, ByBlock = 1, ByAlpha = 2 }
 
-	public class Color
+	public partial class Color
 	{
 		public ColorMethod ColorMethod { get; private set; }
 		public short ColorIndex { get; private set; }
@@ -70,7 +70,7 @@ namespace ZwSoft.ZwCAD.Colors
 		public override int GetHashCode() => ColorIndex ^ ColorValue.ToArgb();
 	}
 
-	public struct Transparency
+	public partial struct Transparency
 	{
 		public byte Alpha { get; }
 		public TransparencyMethod TransparencyMethod { get; }

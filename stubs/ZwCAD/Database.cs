@@ -22,7 +22,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		ExtendedDataReal = 1040, ExtendedDataInteger16 = 1070, ExtendedDataInteger32 = 1071
 	}
 
-	public struct Handle
+	public partial struct Handle
 	{
 		public long Value { get; }
 		public Handle(long value) { Value = value; }
@@ -31,7 +31,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override int GetHashCode() => Value.GetHashCode();
 	}
 
-	public struct ObjectId
+	public partial struct ObjectId
 	{
 		internal readonly DBObject Obj;
 		internal ObjectId(DBObject obj) { Obj = obj; }
@@ -51,7 +51,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override string ToString() => "(" + Handle + ")";
 	}
 
-	public class RXClass
+	public partial class RXClass
 	{
 		public string Name { get; private set; }
 		public string DxfName => Name.ToUpperInvariant();
@@ -60,19 +60,19 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override int GetHashCode() => Name.GetHashCode();
 	}
 
-	public class ObjectIdCollection : List<ObjectId>, IDisposable
+	public partial class ObjectIdCollection : List<ObjectId>, IDisposable
 	{
 		public ObjectIdCollection() { }
 		public ObjectIdCollection(ObjectId[] ids) : base(ids) { }
 		public void Dispose() { }
 	}
 
-	public class DBObjectCollection : List<DBObject>, IDisposable
+	public partial class DBObjectCollection : List<DBObject>, IDisposable
 	{
 		public void Dispose() { }
 	}
 
-	public struct TypedValue
+	public partial struct TypedValue
 	{
 		public short TypeCode { get; }
 		public object Value { get; }
@@ -81,20 +81,33 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override string ToString() => "(" + TypeCode + "," + Value + ")";
 	}
 
-	public class ResultBuffer : DisposableWrapper, IEnumerable<TypedValue>
+	public partial class ResultBuffer : DisposableWrapper, IEnumerable<TypedValue>
 	{
 		internal List<TypedValue> Items = new List<TypedValue>();
 		public ResultBuffer() { }
 		public ResultBuffer(params TypedValue[] values) { Items.AddRange(values); }
 		public void Add(TypedValue v) => Items.Add(v);
 		public TypedValue[] AsArray() => Items.ToArray();
-		public IEnumerator<TypedValue> GetEnumerator() => Items.GetEnumerator();
+		public ResultBufferEnumerator GetEnumerator() => new ResultBufferEnumerator(Items);
+		IEnumerator<TypedValue> IEnumerable<TypedValue>.GetEnumerator() => GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 		public override string ToString() => string.Join("", Items);
 	}
 
+	public partial class ResultBufferEnumerator : IEnumerator<TypedValue>
+	{
+		readonly List<TypedValue> _items;
+		int _i = -1;
+		internal ResultBufferEnumerator(List<TypedValue> items) { _items = items.ToList(); }
+		public TypedValue Current => _items[_i];
+		object IEnumerator.Current => Current;
+		public bool MoveNext() => ++_i < _items.Count;
+		public void Reset() => _i = -1;
+		public void Dispose() { }
+	}
+
 	/// <summary>A copy of an object's fields, taken before a transaction changes it.</summary>
-	internal class ObjectState
+	internal partial class ObjectState
 	{
 		static readonly Dictionary<Type, FieldInfo[]> _fields = new Dictionary<Type, FieldInfo[]>();
 		readonly DBObject _obj;
@@ -132,7 +145,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		}
 	}
 
-	public abstract class DBObject : DisposableWrapper
+	public abstract partial class DBObject : DisposableWrapper
 	{
 		internal Database _db;
 		internal long _handle;
@@ -220,7 +233,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		}
 	}
 
-	public class Database : IDisposable
+	public partial class Database : IDisposable
 	{
 		long _nextHandle = 1;
 		internal readonly Dictionary<long, DBObject> Objects = new Dictionary<long, DBObject>();
@@ -299,7 +312,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public void Dispose() { }
 	}
 
-	public class TransactionManager
+	public partial class TransactionManager
 	{
 		readonly Database _db;
 		internal readonly List<Transaction> Stack = new List<Transaction>();
@@ -337,7 +350,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		}
 	}
 
-	public class Transaction : DisposableWrapper
+	public partial class Transaction : DisposableWrapper
 	{
 		readonly TransactionManager _tm;
 		internal readonly List<KeyValuePair<DBObject, ObjectState>> Snaps = new List<KeyValuePair<DBObject, ObjectState>>();
@@ -362,14 +375,14 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override void Dispose() { Abort(); base.Dispose(); }
 	}
 
-	public class DBDictionaryEntry
+	public partial class DBDictionaryEntry
 	{
 		public string Key { get; }
 		public ObjectId Value { get; }
 		public DBDictionaryEntry(string key, ObjectId value) { Key = key; Value = value; }
 	}
 
-	public class DBDictionary : DBObject, IEnumerable<DBDictionaryEntry>
+	public partial class DBDictionary : DBObject, IEnumerable<DBDictionaryEntry>
 	{
 		internal List<KeyValuePair<string, DBObject>> _items = new List<KeyValuePair<string, DBObject>>();
 		int _anonymous;
@@ -408,7 +421,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
-	public class Xrecord : DBObject
+	public partial class Xrecord : DBObject
 	{
 		internal ResultBuffer _data;
 		public ResultBuffer Data
@@ -418,13 +431,13 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		}
 	}
 
-	public abstract class SymbolTableRecord : DBObject
+	public abstract partial class SymbolTableRecord : DBObject
 	{
 		internal string _name = "";
 		public string Name { get => _name; set { Touch(); _name = value; } }
 	}
 
-	public abstract class SymbolTable : DBObject, IEnumerable<ObjectId>
+	public abstract partial class SymbolTable : DBObject, IEnumerable<ObjectId>
 	{
 		internal List<SymbolTableRecord> _records = new List<SymbolTableRecord>();
 		IEnumerable<SymbolTableRecord> Live => _records.Where(r => !r._erased && r._db != null);
@@ -450,15 +463,15 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
-	public class BlockTable : SymbolTable { }
-	public class LayerTable : SymbolTable { }
-	public class TextStyleTable : SymbolTable { }
-	public class RegAppTable : SymbolTable { }
-	public class LinetypeTable : SymbolTable { }
-	public class RegAppTableRecord : SymbolTableRecord { }
-	public class LinetypeTableRecord : SymbolTableRecord { }
+	public partial class BlockTable : SymbolTable { }
+	public partial class LayerTable : SymbolTable { }
+	public partial class TextStyleTable : SymbolTable { }
+	public partial class RegAppTable : SymbolTable { }
+	public partial class LinetypeTable : SymbolTable { }
+	public partial class RegAppTableRecord : SymbolTableRecord { }
+	public partial class LinetypeTableRecord : SymbolTableRecord { }
 
-	public class LayerTableRecord : SymbolTableRecord
+	public partial class LayerTableRecord : SymbolTableRecord
 	{
 		public Colors.Color Color { get; set; } = Colors.Color.FromColorIndex(Colors.ColorMethod.ByAci, 7);
 		public bool IsOff { get; set; }
@@ -466,14 +479,14 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public bool IsLocked { get; set; }
 	}
 
-	public class TextStyleTableRecord : SymbolTableRecord
+	public partial class TextStyleTableRecord : SymbolTableRecord
 	{
 		public double TextSize { get; set; }
 		public string FileName { get; set; } = "";
 		public double XScale { get; set; } = 1;
 	}
 
-	public class BlockTableRecordEnumerator : IEnumerator<ObjectId>
+	public partial class BlockTableRecordEnumerator : IEnumerator<ObjectId>
 	{
 		readonly List<ObjectId> _ids;
 		int _i = -1;
@@ -485,7 +498,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public void Dispose() { }
 	}
 
-	public class BlockTableRecord : SymbolTableRecord, IEnumerable<ObjectId>
+	public partial class BlockTableRecord : SymbolTableRecord, IEnumerable<ObjectId>
 	{
 		public const string ModelSpace = "*Model_Space";
 		public const string PaperSpace = "*Paper_Space";
@@ -503,7 +516,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
-	public class HostApplicationServices
+	public partial class HostApplicationServices
 	{
 		public static Database WorkingDatabase { get; set; }
 	}

@@ -23,8 +23,8 @@ namespace ZwSoft.ZwCAD.EditorInput
 		GovernedByOrthoMode = 8192, UseBasePointElevation = 16384
 	}
 
-	public class Keyword { public string GlobalName { get; internal set; } public string LocalName { get; internal set; } }
-	public class KeywordCollection : List<Keyword>
+	public partial class Keyword { public string GlobalName { get; internal set; } public string LocalName { get; internal set; } }
+	public partial class KeywordCollection : List<Keyword>
 	{
 		public string Default { get; set; }
 		public void Add(string globalName) => Add(globalName, globalName, globalName);
@@ -33,7 +33,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 		internal Keyword Match(string word) => this.FirstOrDefault(k => string.Equals(k.GlobalName, word, StringComparison.OrdinalIgnoreCase) || string.Equals(k.LocalName, word, StringComparison.OrdinalIgnoreCase));
 	}
 
-	public abstract class PromptOptions
+	public abstract partial class PromptOptions
 	{
 		protected PromptOptions(string message) { Message = message; }
 		public string Message { get; set; }
@@ -47,7 +47,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 		}
 		internal string FullMessage => Message + (AppendKeywordsToMessage && Keywords.Count > 0 && !Message.Contains("[") ? " [" + string.Join("/", Keywords.Select(k => k.LocalName)) + "]" : "");
 	}
-	public class PromptEntityOptions : PromptOptions
+	public partial class PromptEntityOptions : PromptOptions
 	{
 		internal readonly List<KeyValuePair<Type, bool>> Allowed = new List<KeyValuePair<Type, bool>>();
 		internal string Reject = "";
@@ -56,54 +56,54 @@ namespace ZwSoft.ZwCAD.EditorInput
 		public void SetRejectMessage(string message) => Reject = message;
 		public void AddAllowedClass(Type type, bool exactMatch) => Allowed.Add(new KeyValuePair<Type, bool>(type, exactMatch));
 	}
-	public class PromptPointOptions : PromptOptions
+	public partial class PromptPointOptions : PromptOptions
 	{
 		public PromptPointOptions(string message) : base(message) { }
 		public Point3d BasePoint { get; set; }
 		public bool UseBasePoint { get; set; }
 	}
-	public class PromptCornerOptions : PromptPointOptions
+	public partial class PromptCornerOptions : PromptPointOptions
 	{
 		public PromptCornerOptions(string message, Point3d basePoint) : base(message) { BasePoint = basePoint; UseBasePoint = true; }
 	}
-	public class PromptNumericalOptions : PromptOptions
+	public partial class PromptNumericalOptions : PromptOptions
 	{
 		protected PromptNumericalOptions(string message) : base(message) { }
 		public bool AllowZero { get; set; } = true;
 		public bool AllowNegative { get; set; } = true;
 		public bool UseDefaultValue { get; set; }
 	}
-	public class PromptIntegerOptions : PromptNumericalOptions
+	public partial class PromptIntegerOptions : PromptNumericalOptions
 	{
 		public PromptIntegerOptions(string message) : base(message) { }
 		public int DefaultValue { get; set; }
 		public int LowerLimit { get; set; } = int.MinValue;
 		public int UpperLimit { get; set; } = int.MaxValue;
 	}
-	public class PromptDoubleOptions : PromptNumericalOptions
+	public partial class PromptDoubleOptions : PromptNumericalOptions
 	{
 		public PromptDoubleOptions(string message) : base(message) { }
 		public double DefaultValue { get; set; }
 	}
-	public class PromptDistanceOptions : PromptDoubleOptions
+	public partial class PromptDistanceOptions : PromptDoubleOptions
 	{
 		public PromptDistanceOptions(string message) : base(message) { }
 		public Point3d BasePoint { get; set; }
 		public bool UseBasePoint { get; set; }
 	}
-	public class PromptStringOptions : PromptOptions
+	public partial class PromptStringOptions : PromptOptions
 	{
 		public PromptStringOptions(string message) : base(message) { }
 		public bool AllowSpaces { get; set; }
 		public string DefaultValue { get; set; } = "";
 		public bool UseDefaultValue { get; set; }
 	}
-	public class PromptKeywordOptions : PromptOptions
+	public partial class PromptKeywordOptions : PromptOptions
 	{
 		public PromptKeywordOptions(string message) : base(message) { }
 		public PromptKeywordOptions(string messageAndKeywords, string globalKeywords) : base("") { SetMessageAndKeywords(messageAndKeywords, globalKeywords); }
 	}
-	public class PromptSelectionOptions
+	public partial class PromptSelectionOptions
 	{
 		public string MessageForAdding { get; set; } = "Select objects: ";
 		public string MessageForRemoval { get; set; } = "";
@@ -113,40 +113,40 @@ namespace ZwSoft.ZwCAD.EditorInput
 		public KeywordCollection Keywords { get; } = new KeywordCollection();
 	}
 
-	public class PromptResult
+	public partial class PromptResult
 	{
 		internal PromptResult(PromptStatus status, string text = "") { Status = status; StringResult = text; }
 		public PromptStatus Status { get; }
 		public string StringResult { get; }
 		public override string ToString() => "(" + Status + "," + StringResult + ")";
 	}
-	public class PromptEntityResult : PromptResult
+	public partial class PromptEntityResult : PromptResult
 	{
 		internal PromptEntityResult(PromptStatus s, string text = "", ObjectId id = default(ObjectId), Point3d pick = default(Point3d)) : base(s, text) { ObjectId = id; PickedPoint = pick; }
 		public ObjectId ObjectId { get; }
 		public Point3d PickedPoint { get; }
 	}
-	public class PromptPointResult : PromptResult
+	public partial class PromptPointResult : PromptResult
 	{
 		internal PromptPointResult(PromptStatus s, string text = "", Point3d value = default(Point3d)) : base(s, text) { Value = value; }
 		public Point3d Value { get; }
 	}
-	public class PromptIntegerResult : PromptResult
+	public partial class PromptIntegerResult : PromptResult
 	{
 		internal PromptIntegerResult(PromptStatus s, string text = "", int value = 0) : base(s, text) { Value = value; }
 		public int Value { get; }
 	}
-	public class PromptDoubleResult : PromptResult
+	public partial class PromptDoubleResult : PromptResult
 	{
 		internal PromptDoubleResult(PromptStatus s, string text = "", double value = 0) : base(s, text) { Value = value; }
 		public double Value { get; }
 	}
-	public class SelectedObject
+	public partial class SelectedObject
 	{
 		internal SelectedObject(ObjectId id) { ObjectId = id; }
 		public ObjectId ObjectId { get; }
 	}
-	public class SelectionSet : IEnumerable<SelectedObject>
+	public partial class SelectionSet : IEnumerable<SelectedObject>
 	{
 		readonly ObjectId[] _ids;
 		SelectionSet(ObjectId[] ids) { _ids = ids; }
@@ -157,7 +157,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 		public IEnumerator<SelectedObject> GetEnumerator() => _ids.Select(i => new SelectedObject(i)).GetEnumerator();
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 	}
-	public class PromptSelectionResult : PromptResult
+	public partial class PromptSelectionResult : PromptResult
 	{
 		internal PromptSelectionResult(PromptStatus s, SelectionSet value = null) : base(s) { Value = value; }
 		public SelectionSet Value { get; }
@@ -165,7 +165,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 
 	/// <summary>Filters by entity type name (code 0), layer (8) and xdata application (1001); comma
 	/// lists and * wildcards allowed.</summary>
-	public class SelectionFilter
+	public partial class SelectionFilter
 	{
 		readonly TypedValue[] _values;
 		public SelectionFilter(TypedValue[] values) { _values = values; }
@@ -203,40 +203,40 @@ namespace ZwSoft.ZwCAD.EditorInput
 		}
 	}
 
-	public class PointMonitorContext { public bool PointComputed => false; public Point3d ComputedPoint => Point3d.Origin; }
-	public class PointMonitorEventArgs : EventArgs
+	public partial class PointMonitorContext { public bool PointComputed => false; public Point3d ComputedPoint => Point3d.Origin; }
+	public partial class PointMonitorEventArgs : EventArgs
 	{
 		public PointMonitorContext Context { get; } = new PointMonitorContext();
 		public void AppendToolTipText(string text) { }
 	}
 	public delegate void PointMonitorEventHandler(object sender, PointMonitorEventArgs e);
 
-	public abstract class Jig
+	public abstract partial class Jig
 	{
 		protected abstract SamplerStatus Sampler(JigPrompts prompts);
 		internal SamplerStatus RunSampler(JigPrompts p) => Sampler(p);
 		internal virtual void RunUpdate() { }
 	}
-	public abstract class EntityJig : Jig
+	public abstract partial class EntityJig : Jig
 	{
 		protected EntityJig(Entity entity) { Entity = entity; }
 		protected Entity Entity { get; }
 		protected abstract bool Update();
 		internal override void RunUpdate() => Update();
 	}
-	public class JigPromptPointOptions : PromptPointOptions
+	public partial class JigPromptPointOptions : PromptPointOptions
 	{
 		public JigPromptPointOptions() : base("") { }
 		public JigPromptPointOptions(string message) : base(message) { }
 		public UserInputControls UserInputControls { get; set; }
 	}
-	public class JigPromptDistanceOptions : PromptDistanceOptions
+	public partial class JigPromptDistanceOptions : PromptDistanceOptions
 	{
 		public JigPromptDistanceOptions() : base("") { }
 		public JigPromptDistanceOptions(string message) : base(message) { }
 		public UserInputControls UserInputControls { get; set; }
 	}
-	public class JigPrompts
+	public partial class JigPrompts
 	{
 		readonly Editor _ed;
 		internal PromptResult Last;
@@ -245,7 +245,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 		public PromptDoubleResult AcquireDistance(JigPromptDistanceOptions options) { var r = _ed.GetDouble(options); Last = r; return r; }
 	}
 
-	public class Editor
+	public partial class Editor
 	{
 		readonly Document _doc;
 		internal Editor(Document doc) { _doc = doc; }

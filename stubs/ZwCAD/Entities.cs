@@ -18,7 +18,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	[Flags] public enum HatchLoopTypes { Default = 0, External = 1, Polyline = 2, Derived = 4, Textbox = 8, Outermost = 16 }
 	public enum ClipBoundaryType { Invalid = 0, Rectangle = 1, Poly = 2 }
 
-	public abstract class Entity : DBObject
+	public abstract partial class Entity : DBObject
 	{
 		internal string _layer = "0";
 		internal Color _color = Color.FromColorIndex(ColorMethod.ByLayer, 256);
@@ -59,7 +59,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	}
 
 	/// <summary>A curve handled as a path of straight segments; parameter i lies at vertex i.</summary>
-	public abstract class Curve : Entity
+	public abstract partial class Curve : Entity
 	{
 		internal abstract List<Point3d> Path();
 		internal virtual double ToSeg(double param) => param;
@@ -131,7 +131,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override Extents3d GeometricExtents => ExtentsOf(Path());
 	}
 
-	public class Line : Curve
+	public partial class Line : Curve
 	{
 		internal Point3d _start, _end;
 		public Line() { }
@@ -147,7 +147,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override void TransformBy(Matrix3d m) { Touch(); _start = _start.TransformBy(m); _end = _end.TransformBy(m); }
 	}
 
-	public class Polyline : Curve
+	public partial class Polyline : Curve
 	{
 		internal List<Point2d> _points = new List<Point2d>();
 		internal List<double> _bulges = new List<double>();
@@ -191,7 +191,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		}
 	}
 
-	public class PolylineVertex3d : Entity
+	public partial class PolylineVertex3d : Entity
 	{
 		internal Point3d _position;
 		public PolylineVertex3d() { }
@@ -201,7 +201,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override void TransformBy(Matrix3d m) { Touch(); _position = _position.TransformBy(m); }
 	}
 
-	public class Polyline3d : Curve, IEnumerable<ObjectId>
+	public partial class Polyline3d : Curve, IEnumerable<ObjectId>
 	{
 		internal List<PolylineVertex3d> _vertices = new List<PolylineVertex3d>();
 		internal bool _closed;
@@ -219,7 +219,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
-	public class Spline : Curve
+	public partial class Spline : Curve
 	{
 		internal List<Point3d> _fit = new List<Point3d>();
 		public Spline() { }
@@ -231,7 +231,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override void TransformBy(Matrix3d m) { Touch(); _fit = _fit.Select(p => p.TransformBy(m)).ToList(); }
 	}
 
-	public class Circle : Curve
+	public partial class Circle : Curve
 	{
 		const int N = 360;
 		internal Point3d _center;
@@ -249,7 +249,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override void TransformBy(Matrix3d m) { Touch(); var p = (_center + Vector3d.XAxis * _radius).TransformBy(m); _center = _center.TransformBy(m); _radius = _center.DistanceTo(p); }
 	}
 
-	public class DBPoint : Entity
+	public partial class DBPoint : Entity
 	{
 		internal Point3d _position;
 		public DBPoint() { }
@@ -259,7 +259,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override void TransformBy(Matrix3d m) { Touch(); _position = _position.TransformBy(m); }
 	}
 
-	public class MText : Entity
+	public partial class MText : Entity
 	{
 		internal string _contents = "";
 		internal Point3d _location;
@@ -300,7 +300,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		}
 	}
 
-	public class DBText : Entity
+	public partial class DBText : Entity
 	{
 		internal string _text = "";
 		internal Point3d _position;
@@ -315,12 +315,12 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override void TransformBy(Matrix3d m) { Touch(); _position = _position.TransformBy(m); _height *= m.GetScale(); }
 	}
 
-	public class AttributeReference : DBText
+	public partial class AttributeReference : DBText
 	{
 		public string Tag { get; set; } = "";
 	}
 
-	public class AttributeCollection : IEnumerable<ObjectId>
+	public partial class AttributeCollection : IEnumerable<ObjectId>
 	{
 		internal List<AttributeReference> Items = new List<AttributeReference>();
 		readonly BlockReference _owner;
@@ -331,7 +331,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
-	public class BlockReference : Entity
+	public partial class BlockReference : Entity
 	{
 		internal Point3d _position;
 		internal ObjectId _block;
@@ -353,7 +353,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		}
 	}
 
-	public class Hatch : Entity
+	public partial class Hatch : Entity
 	{
 		internal List<ObjectIdCollection> _loops = new List<ObjectIdCollection>();
 		public string PatternName { get; private set; } = "";
@@ -377,7 +377,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override void TransformBy(Matrix3d m) => Touch();
 	}
 
-	public class RasterImageDef : DBObject
+	public partial class RasterImageDef : DBObject
 	{
 		public string SourceFileName { get; set; } = "";
 		public string ActiveFileName => SourceFileName;
@@ -400,7 +400,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public static ObjectId CreateImageDictionary(Database db) => ((DBDictionary)db.NamedObjectsDictionaryId.Obj).SetAt(DictName, new DBDictionary());
 	}
 
-	public class RasterImage : Entity
+	public partial class RasterImage : Entity
 	{
 		internal CoordinateSystem3d _orientation = new CoordinateSystem3d(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis);
 		internal ObjectId _def;
@@ -427,13 +427,13 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		}
 	}
 
-	public class CellContent
+	public partial class CellContent
 	{
 		public string TextString { get; set; } = "";
 		public object Value { get => TextString; set => TextString = value?.ToString() ?? ""; }
 	}
 
-	public class CellContentsCollection : IEnumerable<CellContent>
+	public partial class CellContentsCollection : IEnumerable<CellContent>
 	{
 		internal List<CellContent> Items = new List<CellContent>();
 		public int Count => Items.Count;
@@ -443,7 +443,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
-	public class Cell
+	public partial class Cell
 	{
 		public CellContentsCollection Contents { get; } = new CellContentsCollection();
 		public string TextString
@@ -455,10 +455,10 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public double TextHeight { get; set; } = 0.18;
 	}
 
-	public class Column { public double Width { get; set; } = 2.5; }
-	public class Row { public double Height { get; set; } = 0.7; }
+	public partial class Column { public double Width { get; set; } = 2.5; }
+	public partial class Row { public double Height { get; set; } = 0.7; }
 
-	public class CellsIndexer
+	public partial class CellsIndexer
 	{
 		readonly Table _t;
 		internal CellsIndexer(Table t) { _t = t; }
@@ -466,7 +466,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	}
 
 	/// <summary>A table of text cells; a new one has one row and one column.</summary>
-	public class Table : BlockReference
+	public partial class Table : BlockReference
 	{
 		internal List<List<Cell>> _cells = new List<List<Cell>> { new List<Cell> { new Cell() } };
 		internal List<Row> _rows = new List<Row> { new Row() };
@@ -516,7 +516,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		}
 	}
 
-	public class Group : DBObject
+	public partial class Group : DBObject
 	{
 		internal List<Entity> _members = new List<Entity>();
 		public Group() { }
@@ -540,7 +540,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public ObjectId[] GetAllEntityIds() => Live.Select(e => e.ObjectId).ToArray();
 	}
 
-	public class ViewTableRecord : SymbolTableRecord
+	public partial class ViewTableRecord : SymbolTableRecord
 	{
 		public Point2d CenterPoint { get; set; }
 		public double Width { get; set; } = 100;

@@ -16,7 +16,7 @@ namespace ZwSoft.ZwCAD.Runtime
 	public enum CommandFlags { Modal = 0, Transparent = 1, UsePickSet = 2, Redraw = 4, NoHistory = 8, Session = 0x200000 }
 
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-	public class CommandMethodAttribute : Attribute
+	public partial class CommandMethodAttribute : Attribute
 	{
 		public string GlobalName { get; }
 		public CommandFlags Flags { get; }
@@ -31,7 +31,7 @@ namespace ZwSoft.ZwCAD.Runtime
 		void Terminate();
 	}
 
-	internal class Exception : System.Exception
+	internal partial class Exception : System.Exception
 	{
 		public ErrorStatus ErrorStatus { get; }
 		public Exception(ErrorStatus status) : base(status.ToString()) { ErrorStatus = status; }
@@ -39,7 +39,7 @@ namespace ZwSoft.ZwCAD.Runtime
 	}
 
 	/// <summary>Base of the host's wrapped objects; here nothing unmanaged is held.</summary>
-	public abstract class DisposableWrapper : IDisposable
+	public abstract partial class DisposableWrapper : IDisposable
 	{
 		public IntPtr UnmanagedObject { get; protected set; }
 		public bool IsDisposed { get; private set; }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace ZwSoft.ZwCAD.Internal
 {
-	public static class Utils
+	public static partial class Utils
 	{
 		public static void SetFocusToDwgView() { }
 	}
@@ -12,7 +12,7 @@ namespace ZwSoft.ZwCAD.Internal
 
 namespace ZwSoft.ZwCAD.Windows.Data
 {
-	public class HatchPatterns
+	public partial class HatchPatterns
 	{
 		public static HatchPatterns Instance { get; } = new HatchPatterns();
 		public List<string> AllPatterns { get; } = new List<string> { "SOLID", "ANGLE", "ANSI31", "ANSI32", "ANSI33", "ANSI34", "ANSI35", "ANSI36", "ANSI37", "ANSI38", "BRICK", "CROSS", "DOTS", "EARTH", "GRASS", "HEX", "HONEY", "LINE", "NET", "SQUARE", "STARS", "ZIGZAG" };

@@ -2,7 +2,6 @@ using ZWLibrary;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Runtime;
 
-using SHP;
 
 namespace ZWGIS.SHP
 {
