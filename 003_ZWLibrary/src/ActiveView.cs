@@ -21,5 +21,15 @@ namespace ZWLibrary {
 					}
 				}
 			}
+		public static Extents2d Size => Extents;
+		public static double Width => Extents.Width();
+		public static double Height => Extents.Height();
+		public static Point3d Min => Extents.MinPoint.As3D();
+		public static Point2d Center => new Point2d((Extents.MinPoint.X+Extents.MaxPoint.X)/2,(Extents.MinPoint.Y+Extents.MaxPoint.Y)/2);
 		}
+
+	/// <summary>
+	/// The name the OSM part gives the active view.
+	/// </summary>
+	public class CurentView : ActiveView { }
 	}

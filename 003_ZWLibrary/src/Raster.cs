@@ -22,7 +22,7 @@ namespace ZWLibrary
         /// The definition key is the file name without its extension, so two paths with the same
         /// base name share one definition.
         /// </summary>
-        private RasterImageDef def()
+        public RasterImageDef Def()
         {
             var key = Path.GetFileNameWithoutExtension(_path);
             var db = Application.DocumentManager.MdiActiveDocument.Database;
@@ -51,11 +51,12 @@ namespace ZWLibrary
                 return def;
             }
         }
+        public RasterImage Insert(Point2d px, Extents2d size, Transaction tr) => Insert(px, size.Size(), tr);
         public RasterImage Insert(Point2d px, Vector2d size,Transaction tr)
         {
             // Stores the caller's transaction so the definition lookup runs inside it.
             _tr = tr;
-            var rid = def();
+            var rid = Def();
             RasterImage image = new RasterImage();
             image.ImageDefId = rid.ObjectId;
             var _ = Vector3d.YAxis;

@@ -7,6 +7,7 @@ using ZwSoft.ZwCAD.Geometry;
 namespace ZWLibrary {
 	public class Zoom {
 		public static void Objects(ObjectIdCollection ids) => Extends(ids.GeometricExtents());
+		public static void Extends(ObjectIdCollection ids, Transaction tr) => Objects(ids);
 		/// <summary>
 		/// World extents become eye coordinates, so width, height and centre are in view terms.
 		/// Example: plan view, box (0,0)-(100,50) gives width 100, height 50, centre (50,25).

@@ -52,7 +52,7 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 				var words = Queued.Dequeue().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0) continue;
 				var cmd = words[0].TrimStart('_', '.', '\'').ToUpperInvariant();
-				if (cmd == "ZOOM") Zoom(words.Skip(1).Select(w => w.TrimStart('_')).ToArray());
+				if (cmd == "ZOOM") { Zoom(words.Skip(1).Select(w => w.TrimStart('_')).ToArray()); OnViewChanged(); }
 				else if (cmd == "REGEN" || cmd == "REDRAW") continue;
 				else if (Application.CommandRunner == null || !Application.CommandRunner(words[0].TrimStart('_', '.', '\'')))
 					Editor.WriteMessage("\nUnknown command \"" + words[0] + "\".");

@@ -414,7 +414,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 		public PromptSelectionResult SelectWindow(Point3d p1, Point3d p2, SelectionFilter filter) => SelectWindowPolygon(Area.Box(p1, p2), filter);
 
 		public ViewTableRecord GetCurrentView() => _doc.View.Copy();
-		public void SetCurrentView(ViewTableRecord view) => _doc.View = view.Copy();
+		public void SetCurrentView(ViewTableRecord view) { _doc.View = view.Copy(); _doc.OnViewChanged(); }
 
 		public PromptResult Drag(Jig jig)
 		{

@@ -8,6 +8,7 @@ using GIS.CRC;
 using GeoLibrary;
 using DotSpatial.Projections;
 using Library;
+using Point = NetTopologySuite.Geometries.Point;
 
 namespace ZW_OSM
 {

@@ -99,6 +99,7 @@ namespace ZW_OSM
                 inserter.ErrorOccured += ZWPrinter_ErrorHandler.Print;
                 inserter.DrawingStarted += ZWLibrary.ProgressBar_EventHandler.Initialize;
                 inserter.TileInserted += ZWLibrary.ProgressBar_EventHandler.Step;
+                inserter.TileInserted += Tile_Printer_EventHandler.Step;
                 inserter.DrawingComplete += ZWLibrary.ProgressBar_EventHandler.Finalize;
                 inserter.Draw();
                 // Keeps the inserted ids so that Finalize can zoom to them.

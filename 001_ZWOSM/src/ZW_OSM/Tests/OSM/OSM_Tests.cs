@@ -5,6 +5,7 @@ using ZW_OSM;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Runtime;
 using ZWTests;
+using Point = NetTopologySuite.Geometries.Point;
 
 namespace ZW_OSM.Tests.OSM
 {
