@@ -71,10 +71,10 @@ namespace ZWGis.Tests
 		public void OpenStreetMap_shows_the_link_at_the_view_centre_and_draws_nine_tiles_on_OK_nothing_on_cancel()
 		{
 			Cad.NewDrawing();
-			Cad.Run("ZoomBielsko");
+			Zoom.Extends(new Extents3d(new Point3d(119.9, 29.9, 0), new Point3d(120.1, 30.1, 0)));
 			var seen = Answer("https://www.openstreetmap.org/#map=12/49.81212/19.03878");
 			var output = Cad.Run("OpenStreetMap");
-			Assert.EndsWith("/49.82014/19.04305", seen[0]);
+			Assert.EndsWith("/30/120", seen[0]);
 			Assert.DoesNotContain(seen, t => t.Contains("failed to load"));
 			var images = Images();
 			Assert.Equal(9, images.Count);

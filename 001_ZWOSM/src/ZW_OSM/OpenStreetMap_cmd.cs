@@ -68,9 +68,9 @@ namespace ZW_OSM
             {
                 string result = mem.link;
                 var px = ZWLibrary.CurentView.Center.ToGeoPoint();
-                // X is compared with the latitude range and Y with the longitude range. Outside
+                // X is compared with the longitude range and Y with the latitude range. Outside
                 // those ranges the last stored link is kept unchanged.
-                if (-90 < px.X && px.X < 90 && -180 < px.Y && px.Y < 180)
+                if (-180 < px.X && px.X < 180 && -90 < px.Y && px.Y < 90)
                     result = OSM.MapService.LinkFactory.ReplaceCenter(mem.link, px);
                 return result;
             }
