@@ -18,11 +18,11 @@ namespace GIS.CRC
     }
 
     /// <summary>
-    /// The coordinate system of map services' positions: longitude and latitude on WGS 84.
+    /// The coordinate system of web map tiles: WGS 84 / Pseudo-Mercator.
     /// </summary>
     public class DefaultProjection
     {
-        public static ProjectionInfo Projection => ProjectionInfo.FromEpsgCode(4326);
+        public static ProjectionInfo Projection => ProjectionInfo.FromEpsgCode(3857);
     }
 
     /// <summary>
