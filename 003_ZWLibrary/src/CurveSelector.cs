@@ -22,9 +22,9 @@ namespace ZWLibrary
 		{
 			_opt = new PromptEntityOptions(prompt);
 			_opt.SetRejectMessage(rejectedMessage);
-			// Passing true lets every class derived from Curve through, so polylines, arcs, lines,
+			// Passing false lets every class derived from Curve through, so polylines, arcs, lines,
 			// splines and ellipses are all accepted.
-			_opt.AddAllowedClass(typeof(ZwSoft.ZwCAD.DatabaseServices.Curve), true);
+			_opt.AddAllowedClass(typeof(ZwSoft.ZwCAD.DatabaseServices.Curve), false);
 		}
 
 		/// <summary>

@@ -13,10 +13,7 @@ using GIS;
 using Library;
 using WMS;
 using WMS.Dialogs;
-using GIS.Dialog;
-using static GIS.ProjectionSelector;
 using PROJ = DotSpatial.Projections;
-using Library.Dialog;
 
 namespace ZWGIS.WMS
 {

@@ -10,10 +10,19 @@ namespace ZWMS
     {
         public WMS.WMS_SelectedParams _wmsparams;
         public Exception ES;
+        /// <summary>
+        /// The downloaded image file.
+        /// </summary>
+        public string RasterPath;
 
         public ZWWMS_Map(WMS.WMS_SelectedParams wmsparams, string localization)
         {
             this._wmsparams = wmsparams;
         }
+
+        /// <summary>
+        /// A map is valid when getting it raised no error.
+        /// </summary>
+        public bool IsValidMap() => ES == null;
     }
 }
