@@ -163,8 +163,8 @@ namespace ZWGIS
         }
 
         /// <summary>
-        /// Both fit points and control points are converted. Setting one set can make the spline
-        /// recompute the other.
+        /// Setting the fit points makes the spline recompute its control points, so the control
+        /// points are converted only for a spline without fit points.
         /// </summary>
         private void transform(Spline spline)
         {
@@ -173,6 +173,7 @@ namespace ZWGIS
                 Point3d p = transform(spline.GetFitPointAt(i));
                 spline.SetFitPointAt(i, p);
             }
+            if (spline.NumFitPoints > 0) return;
             for (int i = 0; i < spline.NumControlPoints; i++)
             {
                 Point3d p = transform(spline.GetControlPointAt(i));

@@ -1,4 +1,10 @@
+using System.IO;
+using DotSpatial.Data;
+using GIS;
+using ZwSoft.ZwCAD.ApplicationServices;
+using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Runtime;
+using ZWLibrary;
 
 namespace ZWGIS
 {
@@ -8,6 +14,60 @@ namespace ZWGIS
     public class Gis_Commands
     {
         // Shapefile import and export
+
+        /// <summary>
+        /// Draws the chosen shapefile, then puts it on its layers, fills polygons and labels as
+        /// chosen. A file that is not there is reported and nothing is drawn.
+        /// </summary>
+        [CommandMethod("ShpImport")]
+        public static void ShpImport()
+        {
+            var dlg = new ZWGis_Import_dlg(new Projections());
+            dlg.Options = new SHP_Import_Default_options();
+            if (Application.ShowModalDialog(dlg) != System.Windows.Forms.DialogResult.OK) return;
+            var opts = dlg.Options;
+            if (!File.Exists(opts.SelectedPath))
+            {
+                ZWPrinter.Print(ZWGis_Text.Get("IDS_Import_FileMissing") + " " + opts.SelectedPath);
+                return;
+            }
+
+            var importer = new SHP_Importer(opts.SelectedPath) { Options = opts };
+            importer.Initialize();
+            if (opts.SourceProjection != null) importer.sf.Projection = opts.SourceProjection;
+            importer.Evaluate();
+
+            var decorators = new ZWGisDecorators(importer.Drawn);
+            if (opts.LayerOptions.Mode == SHP_Import_LayerOptions.LayeringMode.FieldValue)
+                decorators.Add(new SHP_Importer_ByFieldLayerDecorator(opts.LayerOptions.Field, opts.LayerOptions.RandomColors));
+            else
+                decorators.Add(new SHP_Importer_LayerDecorator(opts.LayerOptions.Layer));
+            if (opts.FillByHatches && importer.sf.FeatureType == FeatureType.Polygon)
+                decorators.Add(new SHP_Importer_FillDecorator(opts.Hatching));
+            if (opts.DrawLabels)
+                decorators.Add(new SHP_Importer_LabelingDecorator(opts.Labeling));
+            decorators.Evaluate();
+        }
+
+        /// <summary>
+        /// Writes the wizard's selection as a shapefile; the drawing's coordinate system is offered
+        /// as the current one.
+        /// </summary>
+        [CommandMethod("ShpExport")]
+        public static void ShpExport()
+        {
+            var opts = new Gis_Export_options { CurentProjection = ActiveCRS.CRS };
+            var dlg = new ZWGis_Export_dlg(opts, new Projections(), null);
+            if (Application.ShowModalDialog(dlg) != System.Windows.Forms.DialogResult.OK) return;
+            if (opts.Format != Gis_Export_options.Formats.SHP) return;
+
+            using (var tr = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
+            {
+                var res = new ZWSHP_Exporter(dlg.Selected, opts, tr).Run();
+                if (res != ErrorStatus.OK) ZWPrinter.Print(res);
+                tr.Commit();
+            }
+        }
 
         // GML import
 

@@ -19,7 +19,7 @@ namespace ZWGIS
                 for (int i = 0; i < pl.NumberOfVertices; i++)
                 {
                     Point3d p = pl.GetPoint3dAt(i);
-                    verts[i] = new NetTopologySuite.Geometries.Coordinate(p.X, p.Y, p.Z);
+                    verts[i] = new NetTopologySuite.Geometries.CoordinateZ(p.X, p.Y, p.Z);
                     
                 }
                 // A polyline needs at least two vertices, or the NTS LineString throws.

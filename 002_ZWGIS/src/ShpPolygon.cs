@@ -21,7 +21,7 @@ namespace ZWGIS
                 for (int i = 0; i < pl.NumberOfVertices; i++)
                 {
                     Point3d p = pl.GetPoint3dAt(i);
-                    verts.Add(new NetTopologySuite.Geometries.Coordinate(p.X, p.Y, p.Z));
+                    verts.Add(new NetTopologySuite.Geometries.CoordinateZ(p.X, p.Y, p.Z));
                 }
                 // NTS rings must end where they start, so the first vertex is appended when the
                 // ends are more than 1e-4 apart.

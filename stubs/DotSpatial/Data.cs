@@ -146,7 +146,8 @@ namespace DotSpatial.Data
             {
                 for (var r = 0; r < _shapes.Count; r++)
                 {
-                    writer.Geometry = _shapes[r];
+                    // A polygon in a line file is written as its rings, the way DotSpatial writes each part in the file's type.
+                    writer.Geometry = FeatureType == FeatureType.Line && _shapes[r] is Polygon p ? p.Boundary : _shapes[r];
                     for (var c = 0; c < columns.Count; c++)
                     {
                         var v = DataTable.Rows[r][c];
