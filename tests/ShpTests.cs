@@ -40,7 +40,6 @@ namespace ZWGis.Tests
 		static Exception _failed;
 		static void OnDialog<T>(Action<T> fill) where T : Form
 		{
-			_failed = null;
 			EventHandler h = null;
 			h = (s, e) =>
 			{
@@ -51,7 +50,12 @@ namespace ZWGis.Tests
 			};
 			Application.Idle += h;
 		}
-		static void Check() { if (_failed != null) throw new Exception("dialog", _failed); }
+		static void Check()
+		{
+			var failed = _failed;
+			_failed = null;
+			if (failed != null) throw new Exception("dialog", failed);
+		}
 		static T Get<T>(Control f, string name) where T : Control => (T)f.Controls.Find(name, true).Single();
 		static void Pick(Control f, string list, string startsWith)
 		{
@@ -78,6 +82,18 @@ namespace ZWGis.Tests
 				Get<CheckBox>(f, "label_check").Checked = true;
 				Pick(f, "label_field_list", "ZONE");
 				Get<CheckBox>(f, "fillByHatch_check").Checked = true;
+				OnDialog<GIS.Hatch_Advanced_dlg>(h =>
+				{
+					Get<NumericUpDown>(h, "transparency_box").Value = 40;
+					Click(h, "OK_button");
+				});
+				Click(f, "hatch_advanced_button");
+				OnDialog<GIS.SHP_Import_Labeling_dlg>(l =>
+				{
+					Get<NumericUpDown>(l, "height_box").Value = 2;
+					Click(l, "OK_btn");
+				});
+				Click(f, "label_options");
 				Click(f, "OK_button");
 			});
 			Cad.Run("ShpImport");
@@ -98,10 +114,11 @@ namespace ZWGis.Tests
 				Assert.All(new[] { "n0", "n1" }, n => Assert.InRange(((LayerTableRecord)tr.GetObject(lt[n], OpenMode.ForRead)).Color.ColorIndex, 10, 249));
 				var hatches = all.OfType<Hatch>().ToArray();
 				Assert.Equal(new[] { "n0", "n1" }, hatches.Select(h => h.Layer));
-				Assert.All(hatches, h => Assert.Equal(255 - 50 * 255 / 100, h.Transparency.Alpha));
+				Assert.All(hatches, h => Assert.Equal(153, h.Transparency.Alpha));
 				var labels = all.OfType<MText>().ToArray();
 				Assert.Equal(new[] { "1", "2" }, labels.Select(t => t.Contents));
 				Assert.Equal(new[] { "n0", "n1" }, labels.Select(t => t.Layer));
+				Assert.All(labels, t => Assert.Equal(2, t.TextHeight));
 				Assert.Equal(GroupReader.GetGroups(plines[0].ObjectId, tr)[0], GroupReader.GetGroups(labels[0].ObjectId, tr)[0]);
 				Assert.Equal(new[] { "NAME", "ZONE", "SIZE" }, new ShpTables().Get("parcels").Columns.Cast<DataColumn>().Select(c => c.ColumnName));
 			}
@@ -150,12 +167,13 @@ namespace ZWGis.Tests
 			var output = Path.Combine(Dir, "out.shp");
 			OnDialog<ZWGis_Export_dlg>(f =>
 			{
+				Click(f, "selectEntites_btn");
 				Click(f, "next_button");
 				Get<TextBox>(f, "path_box").Text = output;
 				Pick(f, "currentCRS_list", "EPSG:2180");
 				Click(f, "finish_button");
 			});
-			Cad.Run("ShpExport");
+			Assert.Contains("Select entities to export:", Cad.Run("ShpExport", "ALL"));
 			Check();
 			Assert.True(File.Exists(Path.ChangeExtension(output, ".dbf")));
 			Assert.Equal(2180, Shapefile.OpenFile(output).Projection.AuthorityCode);
