@@ -25,12 +25,4 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 			}
 		}
 	}
-
-	public partial class Spline
-	{
-		internal List<Point3d> _control = new List<Point3d>();
-		public int NumControlPoints => _control.Count;
-		public Point3d GetControlPointAt(int index) => _control[index];
-		public void SetControlPointAt(int index, Point3d pt) { Touch(); _control[index] = pt; }
-	}
 }
