@@ -57,16 +57,16 @@ namespace ZWGIS
                 // silently instead of aborting the curve.
                 try
                 {
-                    // The first number of each pair becomes Y and the second becomes X. For
-                    // example, "5 7" gives X=7, Y=5.
-                    var Y = double.Parse(coords.Current.ToString(), provider);
+                    // The first number of each pair becomes X and the second becomes Y, as the
+                    // point and polygon drawers read them.
+                    var X = double.Parse(coords.Current.ToString(), provider);
                     // With an odd count, the last lone value fails here or parses again and is
                     // dropped.
                     coords.MoveNext();
                     NetTopologySuite.Geometries.Coordinate coordinate =
                         new NetTopologySuite.Geometries.Coordinate(
-                            double.Parse(coords.Current.ToString(), provider)
-                            , Y
+                            X
+                            , double.Parse(coords.Current.ToString(), provider)
                         );
                     coordinates.Add(coordinate);
                 }
@@ -85,8 +85,7 @@ namespace ZWGIS
                 line.Coordinates,
                 n =>
                 {
-                    // When _drawInverted is set, the axes are swapped back when the vertex is
-                    // placed.
+                    // When _drawInverted is set, the axes are swapped when the vertex is placed.
                     var n0 = _drawInverted ? n.Y : n.X;
                     var n1 = _drawInverted ? n.X : n.Y;
                     // Bulge and widths are zero, so all segments are straight with no width.

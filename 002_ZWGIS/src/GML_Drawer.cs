@@ -140,7 +140,7 @@ namespace ZWGIS
                 return;
             if (_disableGroup)
                 return;
-            GroupCreator.Join(Drawn, this._tr, ref this._group);
+            GroupCreator.Join(Drawn, this._tr, out this._group);
         }
 
     }

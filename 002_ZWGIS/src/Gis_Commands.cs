@@ -1,4 +1,7 @@
+using ZwSoft.ZwCAD.ApplicationServices;
+using ZwSoft.ZwCAD.EditorInput;
 using ZwSoft.ZwCAD.Runtime;
+using ZWGIS.GML.Tests;
 
 namespace ZWGIS
 {
@@ -10,6 +13,24 @@ namespace ZWGIS
         // Shapefile import and export
 
         // GML import
+        [CommandMethod("GmlImport")]
+        public static void GmlImport()
+        {
+            PromptResult path = Application.DocumentManager.MdiActiveDocument.Editor.GetString(
+                new PromptStringOptions(ZWGis_Text.Get("IDS_GML_Import_Path_Prompt")) { AllowSpaces = true });
+            if (path.Status != PromptStatus.OK)
+                return;
+            new GML_Importer(path.StringResult, true).Evaluate();
+        }
+
+        [CommandMethod("GMLTest")]
+        public static void GMLTest()
+        {
+            T_GMLDrawer test = new T_GMLDrawer();
+            test.Initialize();
+            test.Evaluate();
+            test.Finalize();
+        }
 
         // Attribute jobs and the palette
 

@@ -11,7 +11,7 @@ public partial class Gml_tab
     ///     Required designer variable.
     /// </summary>
     private IContainer components;
-    private GML_Feature_view _view;
+    private GML_Tree _view;
 
     /// <summary>
     ///     Clean up any resources being used.

@@ -2,7 +2,6 @@ using GML;
 using System;
 using ZwSoft.ZwCAD.DatabaseServices; 
 using ZwSoft.ZwCAD.Geometry;
-using ZwSoft.ZwDatabaseMgd.Colors;
 using ZWTests; 
 using Xml = System.Xml;
 using Curve = ZwSoft.ZwCAD.DatabaseServices.Curve; 

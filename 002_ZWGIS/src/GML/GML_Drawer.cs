@@ -13,7 +13,7 @@ namespace ZWGIS.GML
     /// Draws its child drawers with grouping turned off on each child, then runs the finalize step
     /// once for the whole set.
     /// </summary>
-    abstract class GML_MultiDrawer : GML_Drawer
+    class GML_MultiDrawer : GML_Drawer
     {
         internal List<GML_Drawer> _drawers = new List<GML_Drawer>();
 
@@ -28,6 +28,18 @@ namespace ZWGIS.GML
         {
             _drawers.ForEach(n => { n._disableGroup = true; n.Draw(); });
             finalize();
+        }
+
+        /// <summary>
+        /// The member curves.
+        /// </summary>
+        protected override string XPath()
+        {
+            return GML_Curve.xPath;
+        }
+
+        protected override void Draw(XmlNode data)
+        {
         }
 
         internal override ObjectIdCollection Drawn

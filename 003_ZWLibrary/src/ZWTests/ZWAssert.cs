@@ -19,6 +19,12 @@ namespace ZWTests {
 		public static void False(bool condition) {
 			if(condition) throw new AssertFailed("expected false");
 			}
+		public static void True(bool condition, ErrorStatus status) {
+			if(!condition) throw new AssertFailed("expected true", status);
+			}
+		public static void False(bool condition, ErrorStatus status) {
+			if(condition) throw new AssertFailed("expected false", status);
+			}
 		public static new void Equals(object actual, object expected) {
 			if(!object.Equals(actual, expected)) throw new AssertFailed("expected "+expected+", got "+actual);
 			}

@@ -1,8 +1,5 @@
-using Cartography;
-using ClayLib;
 using System;
 using System.Linq;
-using ZWCADTester;
 using ZwSoft.ZwCAD.Geometry;
 using ZwSoft.ZwCAD.Runtime;
 using ZWGIS.GML;

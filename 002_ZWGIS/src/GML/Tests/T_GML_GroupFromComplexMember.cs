@@ -1,6 +1,5 @@
 using GML;
 using System.Linq;
-using ZWCADTester;
 using ZwSoft.ZwCAD.Runtime;
 using ZWGIS.GML.Tests;
 using ZWLibrary;

@@ -1,6 +1,4 @@
-using ClayLib;
 using System.Linq;
-using ZWCADTester;
 using ZwSoft.ZwCAD.Geometry;
 using ZwSoft.ZwCAD.Runtime;
 using ZWLibrary;
