@@ -37,6 +37,18 @@ namespace ZWGIS
         // WMS import
 
         // WFS import
+        /// <summary>
+        /// The servers come from WFS_Servers.txt beside the add-in; the drawing's CRS, when it has
+        /// one, fixes the features' CRS.
+        /// </summary>
+        [CommandMethod("WfsImport")]
+        public static void WfsImport()
+        {
+            string dir = System.IO.Path.GetDirectoryName(typeof(Gis_Commands).Assembly.Location);
+            var form = new WFS.ZWWFS_Import_Form(new ZWGis_Text(), new GIS.GisServers(System.IO.Path.Combine(dir, "WFS_Servers.txt")),
+                new GIS.Projections(), ActiveCRS.CRS);
+            Application.ShowModalDialog(form);
+        }
 
     }
 }

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 
 using NetTopologySuite.Geometries;
+using Point = NetTopologySuite.Geometries.Point;
 
 using DotSpatial.Projections;
 
@@ -9,9 +10,7 @@ using ZwSoft.ZwCAD.Geometry;
 
 using WFS;
 using GIS;
-using GIS.Dialog;
 using Library;
-using Library.Dialog;
 
 using ZWLibrary;
 
