@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using System.Xml;
 using Xunit;
 using ZwSoft.ZwCAD.DatabaseServices;
@@ -67,19 +68,32 @@ namespace ZWGis.Tests
 		}
 
 		[Fact]
-		public void Gml_export_writes_the_features_that_GmlImport_reads_again()
+		public void ShpExport_in_GML_writes_the_features_that_GmlImport_reads_again()
 		{
 			Cad.NewDrawing();
 			Cad.Run("GmlImport", Write("g3.gml", Sample));
 			var drawn = Drawing();
 			var path = Path.Combine(Path.GetTempPath(), "export.gml");
 			File.Delete(path);
-			using (var tr = Cad.Start())
-				new ZWGIS.GML_Exporter { tr = tr, Items = All(tr), Path = path }.Evaluate();
+			EventHandler h = null;
+			h = (s, e) =>
+			{
+				var f = Application.OpenForms.OfType<ZWGIS.ZWGis_Export_dlg>().FirstOrDefault(x => x.Visible);
+				if (f == null) return;
+				Application.Idle -= h;
+				T<Button>(f, "next_button").PerformClick();
+				T<ComboBox>(f, "export_type_list").SelectedItem = "GML";
+				T<TextBox>(f, "path_box").Text = path;
+				T<Button>(f, "finish_button").PerformClick();
+			};
+			Application.Idle += h;
+			Cad.Run("ShpExport");
 			Cad.NewDrawing();
 			Assert.Contains("Features read: 5.", Cad.Run("GmlImport", path));
 			Assert.Equal(drawn, Drawing());
 		}
+
+		static C T<C>(Form f, string name) where C : Control => (C)f.Controls.Find(name, true)[0];
 
 		class GmlCases : T_TestSuite
 		{
