@@ -51,6 +51,22 @@ namespace ZWGis.Tests
 		static string MapsDir => Path.Combine(Path.GetDirectoryName(typeof(ZWWMS_Importer).Assembly.Location), "WMS_Maps");
 
 		[Fact]
+		public void WMSTest_reports_that_its_live_server_is_out_of_reach()
+		{
+			using (var server = new GisServer.Server(0))
+			{
+				server.Start();
+				Cad.NewDrawing();
+				var old = System.Net.WebRequest.DefaultWebProxy;
+				// The proxy refuses to tunnel, so the fixed https server is never asked.
+				System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy(server.Url);
+				try { Assert.Contains("Failed to connect to the server.", Cad.Run("WMSTest")); }
+				finally { System.Net.WebRequest.DefaultWebProxy = old; }
+				Assert.Contains("0 entities", ZwHost.Host.List());
+			}
+		}
+
+		[Fact]
 		public void WmsImport_draws_the_chosen_layer_over_the_picked_range()
 		{
 			using (var server = new GisServer.Server(0))

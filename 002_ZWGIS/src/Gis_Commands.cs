@@ -3,7 +3,9 @@ using DotSpatial.Data;
 using GIS;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.EditorInput;
 using ZwSoft.ZwCAD.Runtime;
+using ZWGIS.GML.Tests;
 using ZWLibrary;
 
 namespace ZWGIS
@@ -59,7 +61,12 @@ namespace ZWGIS
             var opts = new Gis_Export_options { CurentProjection = ActiveCRS.CRS };
             var dlg = new ZWGis_Export_dlg(opts, new Projections(), null);
             if (Application.ShowModalDialog(dlg) != System.Windows.Forms.DialogResult.OK) return;
-            if (opts.Format != Gis_Export_options.Formats.SHP) return;
+            if (opts.Format == Gis_Export_options.Formats.GML)
+            {
+                using (var tr = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
+                    new GML_Exporter { tr = tr, Items = dlg.Selected, Path = opts.Path }.Evaluate();
+                return;
+            }
 
             using (var tr = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
             {
@@ -70,6 +77,15 @@ namespace ZWGIS
         }
 
         // GML import
+        [CommandMethod("GmlImport")]
+        public static void GmlImport()
+        {
+            PromptResult path = Application.DocumentManager.MdiActiveDocument.Editor.GetString(
+                new PromptStringOptions(ZWGis_Text.Get("IDS_GML_Import_Path_Prompt")) { AllowSpaces = true });
+            if (path.Status != PromptStatus.OK)
+                return;
+            new GML_Importer(path.StringResult, true).Evaluate();
+        }
 
         // Attribute jobs and the palette
 
@@ -89,6 +105,18 @@ namespace ZWGIS
         }
 
         // WFS import
+        /// <summary>
+        /// The servers come from WFS_Servers.txt beside the add-in; the drawing's CRS, when it has
+        /// one, fixes the features' CRS.
+        /// </summary>
+        [CommandMethod("WfsImport")]
+        public static void WfsImport()
+        {
+            string dir = System.IO.Path.GetDirectoryName(typeof(Gis_Commands).Assembly.Location);
+            var form = new WFS.ZWWFS_Import_Form(new ZWGis_Text(), new GIS.GisServers(System.IO.Path.Combine(dir, "WFS_Servers.txt")),
+                new GIS.Projections(), ActiveCRS.CRS);
+            Application.ShowModalDialog(form);
+        }
 
     }
 }
