@@ -71,7 +71,7 @@ namespace ZWGIS
             // The new record is the old array with only its first entry, the application name,
             // replaced, so the field pairs carry over unchanged.
             string xd = "ZWGIS#" + oldName;
-            var model = this.model;
+            var model = ZWLibrary.Blocks.ModelSpace(tr);
             var rb = ZWLibrary.XData.Get(model, xd,tr);
             if (rb == null) return ErrorStatus.InvalidIndex;
 
@@ -98,6 +98,14 @@ namespace ZWGIS
 
                 var res = new ResultBuffer(array);
                 ZWLibrary.XData.Save(id, res, newName,tr);
+
+                // The "ZWGIS" record names the entity's table as "#" plus its name, and the old
+                // name's data goes, so erasing the old table below finds nothing to detach.
+                var tables = ZWLibrary.XData.Get(id, "ZWGIS", tr).AsArray();
+                for (int i = 1; i < tables.Length; i++)
+                    if (tables[i].Value as string == "#" + oldName) tables[i] = ZWGisData.asTypedValue("#" + newName);
+                ZWLibrary.XData.Save(id, new ResultBuffer(tables), "ZWGIS", tr);
+                ZWLibrary.XData.Remove(id, oldName, tr);
             }
 
             return ErrorStatus.OK;

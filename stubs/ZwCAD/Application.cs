@@ -101,7 +101,9 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 		{
 			var db = new Database(true, false);
 			HostApplicationServices.WorkingDatabase = db;
-			return DocumentManager.MdiActiveDocument = new Document(db);
+			var doc = DocumentManager.MdiActiveDocument = new Document(db);
+			DocumentManager.OnCreated(doc);
+			return doc;
 		}
 
 		public static object GetSystemVariable(string name)
