@@ -25,7 +25,7 @@ public class GisPanel
     /// <summary>
     /// Hiding the palette stops selection handling until GisPanel_mem.Enable is called again.
     /// </summary>
-    private static void OnPaletteClose(object sender, PaletteSetStateEventArgs e)
+    internal static void OnPaletteClose(object sender, PaletteSetStateEventArgs e)
     {
         if (e.NewState == StateEventIndex.Hide)
         {

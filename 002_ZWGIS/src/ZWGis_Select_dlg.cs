@@ -69,9 +69,7 @@ namespace ZWGIS
 
 			ShpEntities items = new ShpEntities(ShpFilterByTableName.Filter(tableName), _tr);
 
-			// Dictionary.Add would throw on picking the same table twice if ShpEntitiesByTableName
-			// is a Dictionary.
-			ItemsByTable.Add(tableName, items);
+			ItemsByTable[tableName] = items;
 			SetTable(items.Table);
 		}
 	}
