@@ -4,7 +4,9 @@ using DotSpatial.Data;
 using GIS;
 using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
+using ZwSoft.ZwCAD.EditorInput;
 using ZwSoft.ZwCAD.Runtime;
+using ZWGIS.GML.Tests;
 using ZWGIS.SHP;
 using ZWLibrary;
 using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
@@ -73,6 +75,24 @@ namespace ZWGIS
         }
 
         // GML import
+        [CommandMethod("GmlImport")]
+        public static void GmlImport()
+        {
+            PromptResult path = Application.DocumentManager.MdiActiveDocument.Editor.GetString(
+                new PromptStringOptions(ZWGis_Text.Get("IDS_GML_Import_Path_Prompt")) { AllowSpaces = true });
+            if (path.Status != PromptStatus.OK)
+                return;
+            new GML_Importer(path.StringResult, true).Evaluate();
+        }
+
+        [CommandMethod("GMLTest")]
+        public static void GMLTest()
+        {
+            T_GMLDrawer test = new T_GMLDrawer();
+            test.Initialize();
+            test.Evaluate();
+            test.Finalize();
+        }
 
         // Attribute jobs and the palette
 
