@@ -105,13 +105,12 @@ public class ShpEntitiesByTableName : Dictionary<string, ShpEntities>
         {
             var d = new Dictionary<string, object>();
 
-            // Two tables that share a column name make Add throw a duplicate-key exception.
             foreach (var name in TablesNames)
             {
                 var v = new ShpTables().Get(name);
                 foreach (DataColumn c in v.Columns)
                 {
-                    d.Add(c.ColumnName, "");
+                    d[c.ColumnName] = "";
                 }
             }
 
@@ -124,10 +123,9 @@ public class ShpEntitiesByTableName : Dictionary<string, ShpEntities>
 
                 foreach (var it in pair.Value.Data)
                 {
-                    // Throws when an entity holds a key that is missing from its table's column
-                    // list.
-                    var s = d[it.Key];
-                    if (string.IsNullOrEmpty(s.ToString()))
+                    // A key missing from its table's column list (a field renamed since) is shown too.
+                    d.TryGetValue(it.Key, out var s);
+                    if (string.IsNullOrEmpty(s?.ToString()))
                     {
                         d[it.Key] = it.Value;
                     }
