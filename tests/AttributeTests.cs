@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -211,6 +212,24 @@ namespace ZWGis.Tests
 			Assert.True(Gis_Module._panel.Visible);
 			SSGet.SetSelected(new ObjectIdCollection { ids[2] });
 			Assert.Equal(new[] { "Count=1", "AREA=9", "NAME=Oak" }, Shown());
+		}
+
+		[Fact]
+		public void Palette_GML_tab_shows_the_stored_features_of_the_selection_as_a_tree()
+		{
+			Cad.NewDrawing();
+			var gml = Path.Combine(Dir, "poles.gml");
+			File.WriteAllText(gml, "<gml:FeatureCollection xmlns:gml='http://www.opengis.net/gml/3.2' xmlns:t='urn:t'><gml:featureMember><t:Pole gml:id='P.1'>"
+				+ "<t:nr>1</t:nr><t:g><gml:Point><gml:pos>20 10</gml:pos></gml:Point></t:g></t:Pole></gml:featureMember></gml:FeatureCollection>");
+			Run("GmlImport", gml);
+			SSGet.SetSelected(SSGet.All());
+			IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+			var tree = All(Gis_Module._panel).OfType<TreeView>().Single();
+			var pole = tree.Nodes.Cast<TreeNode>().Single().Nodes[0];
+			Assert.Equal("t:Pole", pole.Text);
+			Assert.Equal("t:nr: 1", pole.Nodes[0].Text);
+			SSGet.ClearSelection();
+			Assert.Empty(tree.Nodes);
 		}
 
 		[Fact]
