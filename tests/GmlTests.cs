@@ -50,12 +50,12 @@ namespace ZWGis.Tests
 			Assert.Contains("Entities drawn: 8.", output);
 			var list = ZwHost.Host.List().Split('\n');
 			// Axes are swapped for every kind of geometry; a point and a single curve are not grouped.
-			Assert.Contains(list, l => l.EndsWith("DBPoint layer=0 color=BYLAYER 10,20"));
-			Assert.Contains(list, l => l.EndsWith("open 0,0 0,10 10,10"));
+			Assert.Contains(list, l => l.Contains("DBPoint layer=0 color=BYLAYER 10,20 [ZWGis] <gml:featureMember>"));
+			Assert.Contains(list, l => l.Contains("open 0,0 0,10 10,10 "));
 			Assert.Contains(list, l => l.Contains("open 20,5 30,5 group="));
 			Assert.Contains(list, l => l.Contains("closed 110,110 110,120 120,120 110,110 group="));
 			Assert.Contains(list, l => l.Contains("closed 300,300 310,300 310,310 300,300 group="));
-			Assert.Equal(new[] { 2, 2, 2 }, list.Where(l => l.Contains("group=")).GroupBy(l => l.Split('=').Last()).Select(g => g.Count()));
+			Assert.Equal(new[] { 2, 2, 2 }, list.Where(l => l.Contains("group=")).GroupBy(l => Regex.Match(l, @"group=(\S+)").Groups[1].Value).Select(g => g.Count()));
 			using (var tr = Cad.Start())
 			{
 				var doc = new ZWGIS.GML_FeatureCollection_Reader(All(tr), tr).AsXMLNode();
