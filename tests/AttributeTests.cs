@@ -97,6 +97,28 @@ namespace ZWGis.Tests
 		}
 
 		[Fact]
+		public void ShpExport_advanced_selection_exports_what_the_query_matches()
+		{
+			Import();
+			var output = Path.Combine(Dir, "oaks.shp");
+			OnDialog<ZWGis_Export_dlg>(f =>
+			{
+				OnDialog<ZWGis_Select_dlg>(q =>
+				{
+					Get<ComboBox>(q, "tables_list").SelectedItem = "trees";
+					Get<DataGridView>(q, "query_grid").Rows.Add("NAME", "=", "Oak", null, null);
+					Click(q, "select_btn");
+				});
+				Click(f, "selectAdvanced_btn");
+				Click(f, "next_button");
+				Get<TextBox>(f, "path_box").Text = output;
+				Click(f, "finish_button");
+			});
+			Run("ShpExport");
+			Assert.Equal(new[] { "Oak", "Oak" }, Shapefile.OpenFile(output).DataTable.Rows.Cast<System.Data.DataRow>().Select(r => r["NAME"].ToString()));
+		}
+
+		[Fact]
 		public void GisTables_changes_are_kept_and_a_renamed_table_takes_its_entities_data_along()
 		{
 			var ids = Import();

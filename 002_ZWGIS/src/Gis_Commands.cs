@@ -99,21 +99,31 @@ namespace ZWGIS
         [CommandMethod("GisSelect")]
         public void GisSelect()
         {
-            ObjectIdCollection ids;
-            using (var tr = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
-            {
-                var dlg = new ZWGis_Select_dlg(tr);
-                if (Application.ShowModalDialog(dlg) != DialogResult.OK) return;
-                ids = new ZwShp_Selector(dlg.ItemsByTable[dlg.TableName].Table).Select(dlg.Query);
-                tr.Commit();
-            }
-            if (ids == null || ids.Count == 0)
+            ObjectIdCollection ids = QuerySelection();
+            if (ids == null) return;
+            if (ids.Count == 0)
             {
                 ZWPrinter.Print(ZWGis_Text.Get("IDS_No_Entities"));
                 SSGet.ClearSelection();
                 return;
             }
             SSGet.SetSelected(ids);
+        }
+
+        /// <summary>
+        /// The entities of the picked table that match the query of ZWGis_Select_dlg; null when the
+        /// dialog is cancelled.
+        /// </summary>
+        internal static ObjectIdCollection QuerySelection()
+        {
+            using (var tr = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
+            {
+                var dlg = new ZWGis_Select_dlg(tr);
+                if (Application.ShowModalDialog(dlg) != DialogResult.OK) return null;
+                var ids = new ZwShp_Selector(dlg.ItemsByTable[dlg.TableName].Table).Select(dlg.Query);
+                tr.Commit();
+                return ids ?? new ObjectIdCollection();
+            }
         }
 
         [CommandMethod("GisTables")]

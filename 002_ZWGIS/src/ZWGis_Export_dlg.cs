@@ -63,6 +63,11 @@ namespace ZWGIS
 			Show();
 		}
 
+		protected override void askForQuery()
+		{
+			Selected = Gis_Commands.QuerySelection();
+		}
+
 		protected override void selectByLayer(string layer)
 		{
 			Selected = SSGet.ByLayer(layer);

@@ -60,6 +60,11 @@ namespace GIS
                 selectChoose.Checked = true;
                 askForEntities();
             };
+            selectAdvanced_btn.Click += (s, e) =>
+            {
+                selectAdvanced.Checked = true;
+                askForQuery();
+            };
             browse_button.Click += (s, e) =>
             {
                 using (var dlg = new SaveFileDialog { Filter = export_type_list.Text + "|*." + export_type_list.Text.ToLowerInvariant() })
@@ -92,6 +97,11 @@ namespace GIS
         protected abstract List<string> Layers { get; }
 
         public abstract void askForEntities();
+
+        /// <summary>
+        /// The advanced selection: the entities that an attribute query matches.
+        /// </summary>
+        protected abstract void askForQuery();
 
         protected abstract void selectByLayer(string layer);
 
