@@ -189,7 +189,7 @@ namespace ZWGis.Tests
 		[Fact]
 		public void GisReport_adds_a_table_of_the_rows_where_it_is_placed_at_the_chosen_scale()
 		{
-			Import();
+			var ids = Import();
 			OnDialog<ZwShp_Table_Selector_dlg>(f =>
 			{
 				Get<ComboBox>(f, "tables_list").SelectedItem = "trees";
@@ -200,8 +200,9 @@ namespace ZWGis.Tests
 			{
 				var table = Cad.Space(tr).Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<Table>().Single();
 				Assert.Equal(new Point3d(50, 60, 0), table.Position);
-				Assert.Equal(new[] { "trees", "NAME", "Oak", "Pine", "Oak" }, Enumerable.Range(0, 5).Select(r => table.Cells[r, 0].TextString));
-				Assert.Equal(new[] { "AREA", "5", "7", "9" }, Enumerable.Range(1, 4).Select(r => table.Cells[r, 1].TextString));
+				Assert.Equal(new[] { "trees", "HANDLE", ids[0].Handle.ToString(), ids[1].Handle.ToString(), ids[2].Handle.ToString() }, Enumerable.Range(0, 5).Select(r => table.Cells[r, 0].TextString));
+				Assert.Equal(new[] { "NAME", "Oak", "Pine", "Oak" }, Enumerable.Range(1, 4).Select(r => table.Cells[r, 1].TextString));
+				Assert.Equal(new[] { "AREA", "5", "7", "9" }, Enumerable.Range(1, 4).Select(r => table.Cells[r, 2].TextString));
 				Assert.Equal(2, table.Columns[1].Width, 9);
 			}
 		}

@@ -179,7 +179,7 @@ namespace ZWGis.Tests
 		}
 
 		[Fact]
-		public void Table_is_filled_with_headers_and_rows_leaving_the_first_column_out()
+		public void Table_is_filled_with_a_header_row_and_one_row_per_data_row()
 		{
 			Cad.NewDrawing();
 			var data = new DataTable();
@@ -188,11 +188,11 @@ namespace ZWGis.Tests
 			var table = new Table();
 			using (var tr = Cad.Start()) Assert.Equal(ErrorStatus.OK, table.Insert(data, tr, "filling"));
 			Assert.Equal(4, table.NumRows);
-			Assert.Equal(2, table.NumColumns);
-			Assert.Equal("NAME", table.Cells[1, 0].TextString);
-			Assert.Equal("AREA", table.Cells[1, 1].TextString);
-			Assert.Equal("south", table.Cells[3, 0].TextString);
-			Assert.Equal("7", table.Cells[3, 1].TextString);
+			Assert.Equal(3, table.NumColumns);
+			Assert.Equal("HANDLE", table.Cells[1, 0].TextString);
+			Assert.Equal("AREA", table.Cells[1, 2].TextString);
+			Assert.Equal("1B", table.Cells[3, 0].TextString);
+			Assert.Equal("7", table.Cells[3, 2].TextString);
 		}
 	}
 }

@@ -6,8 +6,8 @@ namespace ZWLibrary
     public static class TableExtender
     {
         /// <summary>
-        /// Fills the table from a DataTable, leaving column 0 of the data out; the table is
-        /// expected to start with at least two columns.
+        /// Fills the table from a DataTable, one table column per data column; the table is
+        /// expected to start with one column.
         /// </summary>
         public static ErrorStatus Insert (this Table tb, System.Data.DataTable data,Transaction tr, string progressMessage)
         {
@@ -16,21 +16,19 @@ namespace ZWLibrary
             tb.InsertRows(1,0.1,1);
             int rows= data.Rows.Count;
             int columns = data.Columns.Count;
-            // The progress total is rows times columns, so it overcounts by one column because
-            // column 0 is skipped.
             ProgressBar bar = new ProgressBar(progressMessage, rows* columns);
 
             //插人列
-            tb.InsertColumns(1, 1, columns - 2);
+            tb.InsertColumns(1, 1, columns - 1);
             //插人行
             tb.InsertRows(1, 0.1, rows);
 
             tb.Cells[0, 0].Contents.Add();
             //输出DataTable列名
-            for (int i = 1; i < columns; i++)
+            for (int i = 0; i < columns; i++)
             {
                 string s = data.Columns[i].ColumnName;
-                Cell cell = tb.Cells[1,i-1];
+                Cell cell = tb.Cells[1,i];
                 cell.Contents.Add();
                 cell.Contents[0].TextString = s;
             }
@@ -39,10 +37,10 @@ namespace ZWLibrary
             //输出DataTable内容
             for (int i = 0; i < rows; i++)
             {
-                for (int k = 1; k < columns; k++)
+                for (int k = 0; k < columns; k++)
                 {
                     string s = data.Rows[i][k].ToString();
-                    Cell cell = tb.Cells[i + j, k - 1];
+                    Cell cell = tb.Cells[i + j, k];
                     cell.Contents.Add();
                     cell.Contents[0].TextString = s;
                     bar.Step();
