@@ -25,7 +25,12 @@ namespace ZWLibrary {
 		public static double Width => Extents.Width();
 		public static double Height => Extents.Height();
 		public static Point3d Min => Extents.MinPoint.As3D();
-		public static Point2d Center => new Point2d((Extents.MinPoint.X+Extents.MaxPoint.X)/2,(Extents.MinPoint.Y+Extents.MaxPoint.Y)/2);
+		public static Point2d Center {
+			get {
+				var ext=Extents;
+				return new Point2d((ext.MinPoint.X+ext.MaxPoint.X)/2,(ext.MinPoint.Y+ext.MaxPoint.Y)/2);
+				}
+			}
 		}
 
 	/// <summary>

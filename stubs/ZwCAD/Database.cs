@@ -341,11 +341,11 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 			if (commit)
 			{
 				if (parent == null) return;
-				foreach (var s in t.Snaps) if (!parent.Snaps.Any(p => p.Key == s.Key) && !parent.Added.Contains(s.Key)) parent.Snaps.Add(s);
+				foreach (var s in t.Snaps) if (!parent.Snaps.ContainsKey(s.Key) && !parent.Added.Contains(s.Key)) parent.Snaps.Add(s.Key, s.Value);
 				parent.Added.UnionWith(t.Added);
 				return;
 			}
-			for (int k = t.Snaps.Count - 1; k >= 0; k--) t.Snaps[k].Value.Restore();
+			foreach (var s in t.Snaps.Values) s.Restore();
 			foreach (var o in t.Added) _db.Unregister(o);
 		}
 	}
@@ -353,15 +353,14 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	public partial class Transaction : DisposableWrapper
 	{
 		readonly TransactionManager _tm;
-		internal readonly List<KeyValuePair<DBObject, ObjectState>> Snaps = new List<KeyValuePair<DBObject, ObjectState>>();
+		internal readonly Dictionary<DBObject, ObjectState> Snaps = new Dictionary<DBObject, ObjectState>();
 		internal readonly HashSet<DBObject> Added = new HashSet<DBObject>();
 		bool _ended;
 		internal Transaction(TransactionManager tm) { _tm = tm; }
 		public TransactionManager TransactionManager => _tm;
 		internal void Snap(DBObject o)
 		{
-			if (Added.Contains(o) || Snaps.Any(s => ReferenceEquals(s.Key, o))) return;
-			Snaps.Add(new KeyValuePair<DBObject, ObjectState>(o, new ObjectState(o)));
+			if (!Added.Contains(o) && !Snaps.ContainsKey(o)) Snaps.Add(o, new ObjectState(o));
 		}
 		public DBObject GetObject(ObjectId id, OpenMode mode) => _tm.GetObject(id, mode, false);
 		public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => _tm.GetObject(id, mode, openErased);
