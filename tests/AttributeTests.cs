@@ -11,6 +11,7 @@ using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.Geometry;
 using ZWGIS;
 using ZWLibrary;
+using static ZWGis.Tests.Cad;
 
 namespace ZWGis.Tests
 {
@@ -37,29 +38,6 @@ namespace ZWGis.Tests
 		}
 		static Polygon Square(double x) => new Polygon(new LinearRing(new[] { new Coordinate(x, 3e5), new Coordinate(x + 100, 3e5), new Coordinate(x + 100, 3e5 + 100), new Coordinate(x, 3e5 + 100), new Coordinate(x, 3e5) }));
 
-		static Exception _failed;
-		/// <summary>Once a dialog of type T shows, fill runs on it; a failure closes it and is thrown by Check.</summary>
-		static void OnDialog<T>(Action<T> fill) where T : Form
-		{
-			_failed = null;
-			EventHandler h = null;
-			h = (s, e) =>
-			{
-				var f = Application.OpenForms.OfType<T>().LastOrDefault(x => x.Visible && x.Modal);
-				if (f == null) return;
-				Application.Idle -= h;
-				try { fill(f); } catch (Exception ex) { _failed = ex; f.Close(); }
-			};
-			Application.Idle += h;
-		}
-		static string Run(string command, params string[] input)
-		{
-			var output = Cad.Run(command, input);
-			if (_failed != null) throw new Exception("dialog", _failed);
-			return output;
-		}
-		static T Get<T>(Control f, string name) where T : Control => (T)f.Controls.Find(name, true).Single();
-		static void Click(Control f, string name) => Get<Button>(f, name).PerformClick();
 		static object[] Values(ObjectId id, string app)
 		{
 			using (var tr = Cad.Start())

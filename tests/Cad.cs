@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 using ZwSoft.ZwCAD.ApplicationServices;
+using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
 using ZwSoft.ZwCAD.DatabaseServices;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,8 +37,28 @@ namespace ZWGis.Tests
 			Console.SetIn(new StringReader(string.Join("\n", input) + (input.Length > 0 ? "\n" : "")));
 			try { Assert.True(ZwHost.Host.Execute(command), "unknown command " + command); }
 			finally { Console.SetOut(oldOut); Console.SetIn(oldIn); }
+			var failed = _dialogFailed;
+			_dialogFailed = null;
+			if (failed != null) throw new Exception("dialog", failed);
 			return output.ToString();
 		}
+
+		static Exception _dialogFailed;
+		/// <summary>Once a dialog of type T shows, fill runs on it; a failure closes it and is thrown by Run.</summary>
+		public static void OnDialog<T>(Action<T> fill) where T : Form
+		{
+			EventHandler h = null;
+			h = (s, e) =>
+			{
+				var f = System.Windows.Forms.Application.OpenForms.OfType<T>().LastOrDefault(x => x.Visible && x.Modal);
+				if (f == null) return;
+				System.Windows.Forms.Application.Idle -= h;
+				try { fill(f); } catch (Exception ex) { _dialogFailed = ex; f.Close(); }
+			};
+			System.Windows.Forms.Application.Idle += h;
+		}
+		public static T Get<T>(Control f, string name) where T : Control => (T)f.Controls.Find(name, true).Single();
+		public static void Click(Control f, string name) => Get<Button>(f, name).PerformClick();
 
 		public static Transaction Start() => HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction();
 

@@ -75,25 +75,18 @@ namespace ZWGis.Tests
 			var drawn = Drawing();
 			var path = Path.Combine(Path.GetTempPath(), "export.gml");
 			File.Delete(path);
-			EventHandler h = null;
-			h = (s, e) =>
+			Cad.OnDialog<ZWGIS.ZWGis_Export_dlg>(f =>
 			{
-				var f = Application.OpenForms.OfType<ZWGIS.ZWGis_Export_dlg>().FirstOrDefault(x => x.Visible);
-				if (f == null) return;
-				Application.Idle -= h;
-				T<Button>(f, "next_button").PerformClick();
-				T<ComboBox>(f, "export_type_list").SelectedItem = "GML";
-				T<TextBox>(f, "path_box").Text = path;
-				T<Button>(f, "finish_button").PerformClick();
-			};
-			Application.Idle += h;
+				Cad.Click(f, "next_button");
+				Cad.Get<ComboBox>(f, "export_type_list").SelectedItem = "GML";
+				Cad.Get<TextBox>(f, "path_box").Text = path;
+				Cad.Click(f, "finish_button");
+			});
 			Cad.Run("ShpExport");
 			Cad.NewDrawing();
 			Assert.Contains("Features read: 5.", Cad.Run("GmlImport", path));
 			Assert.Equal(drawn, Drawing());
 		}
-
-		static C T<C>(Form f, string name) where C : Control => (C)f.Controls.Find(name, true)[0];
 
 		class GmlCases : T_TestSuite
 		{

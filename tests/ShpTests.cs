@@ -13,6 +13,7 @@ using ZWGIS;
 using ZWLibrary;
 using GPoint = NetTopologySuite.Geometries.Point;
 using Polyline = ZwSoft.ZwCAD.DatabaseServices.Polyline;
+using static ZWGis.Tests.Cad;
 
 namespace ZWGis.Tests
 {
@@ -36,33 +37,11 @@ namespace ZWGis.Tests
 			return path;
 		}
 
-		/// <summary>Once the dialog of type T shows, fill runs on it; a failure closes it and is thrown by Check.</summary>
-		static Exception _failed;
-		static void OnDialog<T>(Action<T> fill) where T : Form
-		{
-			EventHandler h = null;
-			h = (s, e) =>
-			{
-				var f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible);
-				if (f == null) return;
-				Application.Idle -= h;
-				try { fill(f); } catch (Exception ex) { _failed = ex; f.Close(); }
-			};
-			Application.Idle += h;
-		}
-		static void Check()
-		{
-			var failed = _failed;
-			_failed = null;
-			if (failed != null) throw new Exception("dialog", failed);
-		}
-		static T Get<T>(Control f, string name) where T : Control => (T)f.Controls.Find(name, true).Single();
 		static void Pick(Control f, string list, string startsWith)
 		{
 			var l = Get<ComboBox>(f, list);
 			l.SelectedItem = l.Items.Cast<string>().First(i => i.StartsWith(startsWith));
 		}
-		static void Click(Control f, string name) => Get<Button>(f, name).PerformClick();
 
 		static Entity[] Entities(Transaction tr) => Cad.Space(tr).Cast<ObjectId>().Select(id => (Entity)tr.GetObject(id, OpenMode.ForRead)).ToArray();
 		static object[] Data(Entity e) => e.GetXDataForApplication(e.GetXDataForApplication("ZWGIS").AsArray()[1].Value.ToString().TrimStart('#')).AsArray().Skip(1).Select(v => v.Value).ToArray();
@@ -97,7 +76,6 @@ namespace ZWGis.Tests
 				Click(f, "OK_button");
 			});
 			Cad.Run("ShpImport");
-			Check();
 			using (var tr = Cad.Start())
 			{
 				var all = Entities(tr);
@@ -136,7 +114,6 @@ namespace ZWGis.Tests
 				Click(f, "OK_button");
 			});
 			var output = Cad.Run("ShpImport");
-			Check();
 			Assert.Contains("Choose the shapefile to import.", output);
 			Assert.Contains("Shapefile not found: " + Path.Combine(Dir, "none.shp"), output);
 			Assert.Contains("0 entities", ZwHost.Host.List());
@@ -160,7 +137,6 @@ namespace ZWGis.Tests
 				Click(f, "cancel_button");
 			});
 			Cad.Run("ShpExport");
-			Check();
 			var roads = Write(new LineShapefile(), "roads", new LineString(C(500000, 300000, 500100, 300050)),
 				new MultiLineString(new[] { new LineString(C(0, 0, 10, 0)), new LineString(C(5, 5, 5, 15, 20, 15)) }));
 			Import(roads);
@@ -174,7 +150,6 @@ namespace ZWGis.Tests
 				Click(f, "finish_button");
 			});
 			Assert.Contains("Select entities to export:", Cad.Run("ShpExport", "ALL"));
-			Check();
 			Assert.True(File.Exists(Path.ChangeExtension(output, ".dbf")));
 			Assert.Equal(2180, Shapefile.OpenFile(output).Projection.AuthorityCode);
 			string[] Drawing()

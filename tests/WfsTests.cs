@@ -39,16 +39,14 @@ namespace ZWGis.Tests
 			Application.Idle += h;
 		}
 
-		static T C<T>(Form f, string name) where T : Control => (T)f.Controls.Find(name, true)[0];
-
 		static string[] Fill(Form f, string server)
 		{
-			C<ComboBox>(f, "server_combo").Text = server;
-			C<Button>(f, "connect_button").PerformClick();
-			C<RadioButton>(f, "user_radio").Checked = true;
-			if (C<Button>(f, "crs_button").Enabled) C<Button>(f, "crs_button").PerformClick();
-			var types = C<ComboBox>(f, "type_combo").Items.Cast<string>().ToArray();
-			C<Button>(f, "import_button").PerformClick();
+			Cad.Get<ComboBox>(f, "server_combo").Text = server;
+			Cad.Get<Button>(f, "connect_button").PerformClick();
+			Cad.Get<RadioButton>(f, "user_radio").Checked = true;
+			if (Cad.Get<Button>(f, "crs_button").Enabled) Cad.Get<Button>(f, "crs_button").PerformClick();
+			var types = Cad.Get<ComboBox>(f, "type_combo").Items.Cast<string>().ToArray();
+			Cad.Get<Button>(f, "import_button").PerformClick();
 			return types;
 		}
 

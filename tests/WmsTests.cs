@@ -32,19 +32,17 @@ namespace ZWGis.Tests
 			Application.Idle += h;
 		}
 
-		static T C<T>(Form f, string name) where T : Control => (T)f.Controls.Find(name, true)[0];
-
 		static string[] Fill(Form f, string server, bool userRange, bool boundary, int width)
 		{
-			C<ComboBox>(f, "server_combo").Text = server;
-			C<Button>(f, "connect_button").PerformClick();
-			var layers = C<CheckedListBox>(f, "layers_list");
+			Cad.Get<ComboBox>(f, "server_combo").Text = server;
+			Cad.Get<Button>(f, "connect_button").PerformClick();
+			var layers = Cad.Get<CheckedListBox>(f, "layers_list");
 			if (layers.Items.Count > 0) layers.SetItemChecked(1, true);
-			C<RadioButton>(f, "user_radio").Checked = userRange;
-			C<CheckBox>(f, "boundary_check").Checked = boundary;
-			C<NumericUpDown>(f, "width_num").Value = width;
-			var read = layers.Items.Cast<WMSLayer>().Select(l => l.Name).Concat(C<ComboBox>(f, "crs_combo").Items.Cast<string>()).ToArray();
-			C<Button>(f, "import_button").PerformClick();
+			Cad.Get<RadioButton>(f, "user_radio").Checked = userRange;
+			Cad.Get<CheckBox>(f, "boundary_check").Checked = boundary;
+			Cad.Get<NumericUpDown>(f, "width_num").Value = width;
+			var read = layers.Items.Cast<WMSLayer>().Select(l => l.Name).Concat(Cad.Get<ComboBox>(f, "crs_combo").Items.Cast<string>()).ToArray();
+			Cad.Get<Button>(f, "import_button").PerformClick();
 			return read;
 		}
 
