@@ -127,6 +127,7 @@ namespace ZWGis.Tests
 		public void Erasing_a_table_in_GisTables_detaches_its_entities_data()
 		{
 			var ids = Import();
+			SSGet.SetSelected(new ObjectIdCollection(ids));
 			OnDialog<ZwShp_TableCreator_dlg>(f =>
 			{
 				OnDialog<Form>(box => box.Controls.OfType<Button>().First(b => b.Text == "Yes").PerformClick());
@@ -198,6 +199,8 @@ namespace ZWGis.Tests
 			}
 			string[] Shown() => Categories().SelectMany(c => c.GridItems.Cast<GridItem>()).Select(g => g.Label + "=" + g.Value).ToArray();
 			SSGet.SetSelected(new ObjectIdCollection { ids[0], ids[1] });
+			OnDialog<ZWGis_Select_dlg>(f => Click(f, "cancel_btn"));
+			Run("GisSelect");
 			Assert.Equal(new[] { "General", "Table:trees" }, Categories().Select(c => c.Label));
 			Assert.Equal(new[] { "Count=2", "AREA=*varies*", "NAME=*varies*" }, Shown());
 			var name = Categories()[1].GridItems.Cast<GridItem>().Single(g => g.Label == "NAME");

@@ -108,6 +108,12 @@ public class ShpEntitiesByTableName : Dictionary<string, ShpEntities>
             foreach (var name in TablesNames)
             {
                 var v = new ShpTables().Get(name);
+                // A table erased since the selection has no columns left to show.
+                if (v == null)
+                {
+                    continue;
+                }
+
                 foreach (DataColumn c in v.Columns)
                 {
                     d[c.ColumnName] = "";

@@ -146,13 +146,9 @@ namespace ZWGIS
             return TypeDescriptor.GetProperties(this, true);
         }
 
-        /// <summary>
-        /// This returns a collection rather than this object as owner, so the grid gets that
-        /// collection back as the property owner.
-        /// </summary>
         public object GetPropertyOwner(PropertyDescriptor pd)
         {
-            return TypeDescriptor.GetProperties(this, true);
+            return this;
         }
 
         #endregion
