@@ -110,13 +110,18 @@ namespace ZWGis.Tests
 				Click(f, "add_field");
 				Get<TextBox>(f, "table_name").Text = "forest";
 				f.ValidateChildren();
+				Get<ComboBox>(f, "tables_list").SelectedIndex = 1;
+				f.ValidateChildren();
 				Click(f, "_cancel");
 			});
 			var output = Run("GisTables");
 			Assert.Contains("The table already has a field of that name.", output);
-			Assert.Equal(new[] { "forest" }, new ShpTables().Names);
+			Assert.Equal(new[] { "forest", "NewTable" }, new ShpTables().Names);
 			using (var tr = Cad.Start())
+			{
 				Assert.Equal(new object[] { "ZWGIS#forest", "TITLE", "string", "AREA", "in:3", "NewField", "string" }, Values(Blocks.ModelSpace(tr), "ZWGIS#forest"));
+				Assert.Equal(new object[] { "ZWGIS#NewTable", "NewField", "string" }, Values(Blocks.ModelSpace(tr), "ZWGIS#NewTable"));
+			}
 			Assert.Equal(new object[] { "ZWGIS", "#forest" }, Values(ids[1], "ZWGIS"));
 			Assert.Null(Values(ids[1], "trees"));
 			Assert.DoesNotContain("Exception", Select("forest", new[] { "NAME", "=", "Pine" }));

@@ -78,6 +78,7 @@ namespace ZWGIS
             _tables.Add(table);
             tables_list.Items.Insert(_tables.Count - 1, table.TableName);
             tables_list.SelectedIndex = _tables.Count - 1;
+            showTable();
         }
 
         protected virtual void AddField(int index)
