@@ -114,9 +114,8 @@ namespace ZWGis.Tests
 			Cad.NewDrawing();
 			WebRequest.DefaultWebProxy = new WebProxy(_server.Url);
 			var output = Cad.Run("Test_OSM");
-			// its tile 5 is the one south of the centre, its asserts expect the centre tile's latitudes
-			Assert.Contains("OSM_ZWMapInserter_Test: FAILED (Evaluate) expected 49.781264 ± 1E-05, got 49.72447", output);
-			Assert.Contains("0 passed, 1 failed", output);
+			Assert.Contains("OSM_ZWMapInserter_Test: OK", output);
+			Assert.Contains("1 passed, 0 failed", output);
 			Assert.Equal(9, Directory.GetFiles(Cache, "*203_0_113_10_hot_12_*.png").Length);
 		}
 

@@ -46,9 +46,8 @@ namespace ZW_OSM.Tests.OSM
         }
         public override void Evaluate()
         {
-            // Index 5 relies on the column-major insertion order and on every tile having
-            // succeeded.
-            int mapNumber = 5;
+            // Index 4 is the centre tile; it relies on every tile having succeeded.
+            int mapNumber = 4;
             Extents3d extents = (tr.GetObject(_map[mapNumber], OpenMode.ForRead) as Entity).GeometricExtents;
             ZWAssert.Equals(extents.MinPoint.X, 18.984375, 0.00001);
             ZWAssert.Equals(extents.MinPoint.Y, 49.781264, 0.00001);
