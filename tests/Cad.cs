@@ -43,8 +43,22 @@ namespace ZWGis.Tests
 			return output.ToString();
 		}
 
+		/// <summary>Checks the drawing's exact entity count, as LIST prints it.</summary>
+		public static void AssertEntities(int count) => Assert.Matches("(?m)^" + count + " entities$", ZwHost.Host.List());
+
+		/// <summary>A local port that nothing listens on.</summary>
+		public static int ClosedPort()
+		{
+			var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
 		static Exception _dialogFailed;
-		/// <summary>Once a dialog of type T shows, fill runs on it; a failure closes it and is thrown by Run.</summary>
+		/// <summary>Once a dialog of type T shows, fill runs on it; a failure is thrown by Run, and a dialog
+		/// that fill leaves open is closed.</summary>
 		public static void OnDialog<T>(Action<T> fill) where T : Form
 		{
 			EventHandler h = null;
@@ -53,7 +67,8 @@ namespace ZWGis.Tests
 				var f = System.Windows.Forms.Application.OpenForms.OfType<T>().LastOrDefault(x => x.Visible && x.Modal);
 				if (f == null) return;
 				System.Windows.Forms.Application.Idle -= h;
-				try { fill(f); } catch (Exception ex) { _dialogFailed = ex; f.Close(); }
+				try { fill(f); } catch (Exception ex) { _dialogFailed = ex; }
+				if (f.DialogResult == DialogResult.None) f.Close();
 			};
 			System.Windows.Forms.Application.Idle += h;
 		}

@@ -64,7 +64,7 @@ namespace ZWGis.Tests
 				Assert.Equal("test.xsd", new ZWGIS.GML_ZWSchemasStore(tr).Read()["urn:test:1.0"]);
 			}
 			Assert.Contains("Failed to import", Cad.Run("GmlImport", Path.Combine(Path.GetTempPath(), "missing.gml")));
-			Assert.Contains("8 entities", ZwHost.Host.List());
+			Cad.AssertEntities(8);
 		}
 
 		[Fact]
@@ -119,7 +119,7 @@ namespace ZWGis.Tests
 			var output = Cad.Run("GMLTest");
 			Assert.Contains("gesut_GML.gml", output);
 			Assert.Contains("T_GML_DrawSampleGesut: FAILED (Evaluate) expected 34, got 0", output);
-			Assert.Contains("0 entities", ZwHost.Host.List());
+			Cad.AssertEntities(0);
 		}
 	}
 }

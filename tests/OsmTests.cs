@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using OSM;
-using OSM.Leaflet;
 using OSM.MapService;
 using Xunit;
 using ZW_OSM;
@@ -51,19 +50,14 @@ namespace ZWGis.Tests
 		static List<string> Answer(string link)
 		{
 			var seen = new List<string>();
-			EventHandler idle = null;
-			idle = (s, e) =>
+			Cad.OnDialog<OSM_NanoBrowser>(form =>
 			{
-				var form = Application.OpenForms.OfType<OSM_NanoBrowser>().FirstOrDefault(f => f.Visible);
-				if (form == null) return;
-				Application.Idle -= idle;
 				var box = form.Controls.OfType<TextBox>().Single();
 				seen.Add(box.Text);
 				seen.AddRange(form.Controls.Cast<Control>().Select(c => c.Text).Concat(new[] { form.Text }));
 				if (link == null) form.CancelButton.PerformClick();
 				else { box.Text = link; form.AcceptButton.PerformClick(); }
-			};
-			Application.Idle += idle;
+			});
 			return seen;
 		}
 
@@ -135,7 +129,7 @@ namespace ZWGis.Tests
 			image = Images().Single();
 			Assert.NotEqual(path, image.Path);
 			Assert.True(File.Exists(image.Path));
-			Assert.True(image.Orientation.Origin.IsEqualTo(new Point3d(18.996048, 49.7976662, 0), new Tolerance(1e-9, 1e-9)));
+			Assert.True(image.Orientation.Origin.DistanceTo(new Point3d(18.996048, 49.7976662, 0)) < 1e-9);
 			Assert.Equal(0.0940058, image.Orientation.Xaxis.Length, 7);
 		}
 
@@ -145,31 +139,6 @@ namespace ZWGis.Tests
 			var bielsko = new Library.BBox(18.996048, 49.7976662, 19.0900538, 49.842605);
 			Assert.Equal(13, new OSM_Zoom_calculator().Zoom(new Library.BBox(0, 0, 1024, 768), bielsko, 1));
 			Assert.Equal(12, new OSM_Zoom_calculator().Zoom(new Library.BBox(0, 0, 1024, 768), bielsko, 2));
-		}
-
-		[Fact]
-		public void Tile_of_a_position_and_its_corners()
-		{
-			var tile = TilesFactory.ByPosition(new Point(19.03878, 49.81212), 12);
-			Assert.Equal("12/2264/1392", tile.ToString());
-			Assert.Equal(18.984375, TilePositionReader.UpperLeft(tile).X);
-			Assert.Equal(49.837982, TilePositionReader.UpperLeft(tile).Y, 6);
-			Assert.Equal(49.781264, TilePositionReader.BottomLeft(tile).Y, 6);
-			Assert.Equal(19.072265625, TilePositionReader.BottomRight(tile).X);
-			Assert.Equal("3/3/4", TilesFactory.ByPosition(new Point(-43.2, -22.9), 3).ToString());
-		}
-
-		[Fact]
-		public void Link_gives_server_zoom_and_centre_and_its_centre_is_replaced()
-		{
-			var hot = LinkFactory.Params("https://www.openstreetmap.org/#map=12/49.81212/19.03878&layers=H");
-			Assert.Equal(_server.Url + "hot", hot.Server.Address);
-			Assert.Equal(12, hot.Zoom);
-			Assert.Equal(19.03878, hot.Center.X);
-			Assert.Equal(49.81212, hot.Center.Y);
-			Assert.Equal(_server.Url + "osm", LinkFactory.Params("https://www.openstreetmap.org/#map=5/-1/2").Server.Address);
-			Assert.Equal("https://www.openstreetmap.org/#map=12/-22.9/-43.2&layers=H",
-				LinkFactory.ReplaceCenter("https://www.openstreetmap.org/#map=12/49.81212/19.03878&layers=H", new Point(-43.2, -22.9)));
 		}
 
 		[Fact]

@@ -116,7 +116,7 @@ namespace ZWGis.Tests
 			var output = Cad.Run("ShpImport");
 			Assert.Contains("Choose the shapefile to import.", output);
 			Assert.Contains("Shapefile not found: " + Path.Combine(Dir, "none.shp"), output);
-			Assert.Contains("0 entities", ZwHost.Host.List());
+			Cad.AssertEntities(0);
 		}
 		static ObjectIdCollection Import(string file)
 		{

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -18,20 +17,6 @@ namespace ZWGis.Tests
 {
 	public class WmsTests
 	{
-		/// <summary>Fills the WMS dialog through its own controls once it shows; closes it if it stays open.</summary>
-		static void WhenShown(Action<Form> fill)
-		{
-			EventHandler h = null;
-			h = (s, e) =>
-			{
-				var f = Application.OpenForms.OfType<ZWWMS_Import_Form>().FirstOrDefault(x => x.Visible);
-				if (f == null) return;
-				Application.Idle -= h;
-				try { fill(f); } finally { if (f.DialogResult == DialogResult.None) f.Close(); }
-			};
-			Application.Idle += h;
-		}
-
 		static string[] Fill(Form f, string server, bool userRange, bool boundary, int width)
 		{
 			Cad.Get<ComboBox>(f, "server_combo").Text = server;
@@ -60,7 +45,7 @@ namespace ZWGis.Tests
 				System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy(server.Url);
 				try { Assert.Contains("Failed to connect to the server.", Cad.Run("WMSTest")); }
 				finally { System.Net.WebRequest.DefaultWebProxy = old; }
-				Assert.Contains("0 entities", ZwHost.Host.List());
+				Cad.AssertEntities(0);
 			}
 		}
 
@@ -72,7 +57,7 @@ namespace ZWGis.Tests
 				server.Start();
 				Cad.NewDrawing();
 				string[] read = null;
-				WhenShown(f => read = Fill(f, server.Url + "wms", true, false, 400));
+				Cad.OnDialog<ZWWMS_Import_Form>(f => read = Fill(f, server.Url + "wms", true, false, 400));
 				Cad.Run("WmsImport", "1400,2300", "1000,2000");
 				Assert.Equal(new[] { "powiaty", "gminy", "dzialki", "budynki", "EPSG:2180", "EPSG:4326", "EPSG:3857", "EPSG:2176", "EPSG:2177", "EPSG:2178", "EPSG:2179" }, read);
 				var m = Regex.Match(ZwHost.Host.List(), "RasterImage .* at 1000,2000 size 400x300 \"(.+)\" xdata=ZWMS;(http://127.0.0.1:\\d+/wms\\?SERVICE=WMS&.*REQUEST=GetMap&LAYERS=gminy.*)\\r?\\n1 entities");
@@ -99,28 +84,19 @@ namespace ZWGis.Tests
 					handle = Cad.Add(tr, pl).Handle.ToString();
 					tr.Commit();
 				}
-				WhenShown(f => Fill(f, server.Url + "wms", false, true, 500));
+				Cad.OnDialog<ZWWMS_Import_Form>(f => Fill(f, server.Url + "wms", false, true, 500));
 				Cad.Run("WmsImport", handle);
 				Assert.Contains("at -50,-30 size 100x60 ", ZwHost.Host.List());
 				Assert.Contains(" clipped -40,-20 30,-20 0,25 xdata=ZWMS;", ZwHost.Host.List());
 			}
 			Cad.NewDrawing();
 			string[] read = null;
-			WhenShown(f => read = Fill(f, "http://127.0.0.1:" + ClosedPort() + "/wms", false, false, 100));
+			Cad.OnDialog<ZWWMS_Import_Form>(f => read = Fill(f, "http://127.0.0.1:" + Cad.ClosedPort() + "/wms", false, false, 100));
 			var output = Cad.Run("WmsImport");
 			Assert.Empty(read);
 			Assert.Contains("Failed to connect to the server.", output);
 			Assert.Contains("Choose at least one layer and a coordinate system.", output);
-			Assert.Contains("0 entities", ZwHost.Host.List());
-		}
-
-		static int ClosedPort()
-		{
-			var l = new TcpListener(System.Net.IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
+			Cad.AssertEntities(0);
 		}
 
 		static WMS_SelectedParams Params(string server, string layer) => new WMS_SelectedParams
@@ -145,7 +121,7 @@ namespace ZWGis.Tests
 			try
 			{
 				Cad.NewDrawing();
-				var closed = new ZWWMS_Importer(Params("http://127.0.0.1:" + ClosedPort() + "/wms", "gminy"), maps);
+				var closed = new ZWWMS_Importer(Params("http://127.0.0.1:" + Cad.ClosedPort() + "/wms", "gminy"), maps);
 				closed.Evaluate();
 				Assert.Equal(Status.ERROR_connecting, closed.Result);
 				Assert.Equal("?SERVICE=WMS&VERSION=1.3.0&REQUEST=GetMap&LAYERS=gminy&STYLES=default&CRS=EPSG:2180&BBOX=0.5,10,400.25,310&WIDTH=800&HEIGHT=600&FORMAT=image/png",
@@ -160,7 +136,7 @@ namespace ZWGis.Tests
 				Assert.Contains("Failed to connect to the server.", output.ToString());
 				Assert.Matches("(?s)Failed to download the map. .*LayerNotDefined", output.ToString());
 				Assert.False(Directory.Exists(maps));
-				Assert.Contains("0 entities", ZwHost.Host.List());
+				Cad.AssertEntities(0);
 			}
 			finally { Thread.CurrentThread.CurrentCulture = culture; Console.SetOut(console); }
 		}
