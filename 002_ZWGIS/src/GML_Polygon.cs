@@ -1,5 +1,4 @@
 using NetTopologySuite.Geometries;
-using NetTopologySuite.Geometries;
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -6,7 +6,6 @@ using ZwSoft.ZwCAD.ApplicationServices;
 using ZwSoft.ZwCAD.DatabaseServices;
 using ZwSoft.ZwCAD.EditorInput;
 using ZwSoft.ZwCAD.Runtime;
-using ZWGIS.GML.Tests;
 using ZWGIS.SHP;
 using ZWLibrary;
 using Application = ZwSoft.ZwCAD.ApplicationServices.Application;
@@ -29,7 +28,7 @@ namespace ZWGIS
         {
             var dlg = new ZWGis_Import_dlg(new Projections());
             dlg.Options = new SHP_Import_Default_options();
-            if (Application.ShowModalDialog(dlg) != System.Windows.Forms.DialogResult.OK) return;
+            if (Application.ShowModalDialog(dlg) != DialogResult.OK) return;
             var opts = dlg.Options;
             if (!File.Exists(opts.SelectedPath))
             {
@@ -63,7 +62,7 @@ namespace ZWGIS
         {
             var opts = new Gis_Export_options { CurentProjection = ActiveCRS.CRS };
             var dlg = new ZWGis_Export_dlg(opts, new Projections(), null);
-            if (Application.ShowModalDialog(dlg) != System.Windows.Forms.DialogResult.OK) return;
+            if (Application.ShowModalDialog(dlg) != DialogResult.OK) return;
             if (opts.Format == Gis_Export_options.Formats.GML)
             {
                 using (var tr = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
@@ -205,10 +204,10 @@ namespace ZWGIS
         [CommandMethod("WmsImport")]
         public static void WmsImport()
         {
-            string dir = System.IO.Path.GetDirectoryName(typeof(Gis_Commands).Assembly.Location);
-            var form = new WMS.ZWWMS_Import_Form(new ZWGis_Text(), new GIS.GisServers(System.IO.Path.Combine(dir, "WMS_Servers.txt")),
-                System.IO.Path.Combine(dir, "WMS_Maps"), new GIS.Projections(), ActiveCRS.CRS);
-            ZwSoft.ZwCAD.ApplicationServices.Application.ShowModalDialog(form);
+            string dir = Path.GetDirectoryName(typeof(Gis_Commands).Assembly.Location);
+            var form = new WMS.ZWWMS_Import_Form(new ZWGis_Text(), new GisServers(Path.Combine(dir, "WMS_Servers.txt")),
+                Path.Combine(dir, "WMS_Maps"), new Projections(), ActiveCRS.CRS);
+            Application.ShowModalDialog(form);
         }
 
         // WFS import
@@ -219,9 +218,9 @@ namespace ZWGIS
         [CommandMethod("WfsImport")]
         public static void WfsImport()
         {
-            string dir = System.IO.Path.GetDirectoryName(typeof(Gis_Commands).Assembly.Location);
-            var form = new WFS.ZWWFS_Import_Form(new ZWGis_Text(), new GIS.GisServers(System.IO.Path.Combine(dir, "WFS_Servers.txt")),
-                new GIS.Projections(), ActiveCRS.CRS);
+            string dir = Path.GetDirectoryName(typeof(Gis_Commands).Assembly.Location);
+            var form = new WFS.ZWWFS_Import_Form(new ZWGis_Text(), new GisServers(Path.Combine(dir, "WFS_Servers.txt")),
+                new Projections(), ActiveCRS.CRS);
             Application.ShowModalDialog(form);
         }
 

@@ -105,24 +105,14 @@ namespace GisServer
             return r;
         }
 
-        /// <summary>Geoapify-style static map: width, height and either center=lonlat:LON,LAT with zoom, or area=rect:LON1,LAT1,LON2,LAT2.</summary>
+        /// <summary>Geoapify-style static map: width, height and area=rect:LON1,LAT1,LON2,LAT2.</summary>
         public static Response StaticMap(Request req)
         {
             int w = Math.Min(Math.Max(req.Int("width", 600), 1), 4096), h = Math.Min(Math.Max(req.Int("height", 400), 1), 4096);
             double[] box = Numbers(req.Get("area", "").Replace("rect:", ""), 4);
-            double zoom = double.TryParse(req.Get("zoom"), NumberStyles.Float, Inv, out double z) ? z : 10;
-            double[] c = Numbers(req.Get("center", "").Replace("lonlat:", ""), 2);
-            if (box == null && c == null) return Response.Text(400, "static map wants center=lonlat:LON,LAT or area=rect:LON1,LAT1,LON2,LAT2");
-            if (box == null)
-            {   // Web Mercator at this zoom: 256·2^zoom pixels go round the world
-                double deg = 360 / (256 * Math.Pow(2, zoom));
-                double latScale = Math.Cos(c[1] * Math.PI / 180);
-                box = new[] { c[0] - deg * w / 2, c[1] - deg * latScale * h / 2, c[0] + deg * w / 2, c[1] + deg * latScale * h / 2 };
-            }
-            else
-                box = new[] { Math.Min(box[0], box[2]), Math.Min(box[1], box[3]), Math.Max(box[0], box[2]), Math.Max(box[1], box[3]) };
-            string caption = "static map " + (c != null ? $"center {c[0].ToString(Inv)},{c[1].ToString(Inv)} zoom {zoom.ToString(Inv)}"
-                                                       : $"area {string.Join(",", Array.ConvertAll(box, v => v.ToString(Inv)))}");
+            if (box == null) return Response.Text(400, "static map wants area=rect:LON1,LAT1,LON2,LAT2");
+            box = new[] { Math.Min(box[0], box[2]), Math.Min(box[1], box[3]), Math.Max(box[0], box[2]), Math.Max(box[1], box[3]) };
+            string caption = "static map area " + string.Join(",", Array.ConvertAll(box, v => v.ToString(Inv)));
             return Png(Image(w, h, Tint(caption), g => Grid(g, w, h, box[0], box[1], box[2], box[3], caption), ImageFormat.Png));
         }
     }

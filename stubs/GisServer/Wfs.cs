@@ -1,5 +1,6 @@
 // Stand-in for the outside WFS 2.0.0 servers: the feature types and features come from the data
-// file features.gml (EPSG:2180); GetFeature returns those whose envelope meets the asked box.
+// file features.gml, served in its own CRS (EPSG:2180) only; GetFeature returns those whose
+// envelope meets the asked box.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,8 +14,6 @@ namespace GisServer
     {
         public static readonly XNamespace WfsNs = "http://www.opengis.net/wfs/2.0", Gml = "http://www.opengis.net/gml/3.2";
         public const string DefaultCrs = "urn:ogc:def:crs:EPSG::2180";
-        static readonly string[] OtherCrs = { "urn:ogc:def:crs:EPSG::4326", "urn:ogc:def:crs:EPSG::3857", "urn:ogc:def:crs:EPSG::2176",
-                                              "urn:ogc:def:crs:EPSG::2177", "urn:ogc:def:crs:EPSG::2178", "urn:ogc:def:crs:EPSG::2179" };
         readonly string _path;
         XElement _root;
         List<XElement> _features;
@@ -79,8 +78,7 @@ namespace GisServer
     <FeatureType>
       <Name>{n}</Name>
       <Title>{n.Substring(n.IndexOf(':') + 1)}</Title>
-      <DefaultCRS>{DefaultCrs}</DefaultCRS>{string.Concat(OtherCrs.Select(c => $"\n      <OtherCRS>{c}</OtherCRS>"))}
-      <ows:WGS84BoundingBox><ows:LowerCorner>19.0 49.79</ows:LowerCorner><ows:UpperCorner>19.08 49.83</ows:UpperCorner></ows:WGS84BoundingBox>
+      <DefaultCRS>{DefaultCrs}</DefaultCRS>
     </FeatureType>"));
             string ns = string.Concat(_root.Attributes().Where(a => a.Name.Namespace == XNamespace.Xmlns && a.Value != Gml.NamespaceName)
                                                   .Select(a => $" xmlns:{a.Name.LocalName}=\"{a.Value}\""));
@@ -101,11 +99,13 @@ namespace GisServer
 
         Response GetFeature(Request req)
         {
-            string[] asked = (req.Get("TYPENAMES") ?? req.Get("TYPENAME") ?? "").Trim('(', ')').Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] asked = req.Get("TYPENAMES", "").Trim('(', ')').Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             if (asked.Length == 0) return Error(400, "MissingParameterValue", "typeNames", "TYPENAMES is missing");
             var known = Features.Select(Name).Distinct().ToList();
             string unknown = asked.FirstOrDefault(a => !known.Any(k => k == a || k.EndsWith(":" + a)));
             if (unknown != null) return Error(400, "InvalidParameterValue", "typeNames", "Feature type '" + unknown + "' is not served");
+            string srs = req.Get("SRSNAME", DefaultCrs);
+            if (srs != DefaultCrs) return Error(400, "InvalidParameterValue", "srsName", "CRS '" + srs + "' is not served; only " + DefaultCrs + " is");
             IEnumerable<XElement> hits = Features.Where(f => asked.Any(a => Name(f) == a || Name(f).EndsWith(":" + a)));
 
             string bbox = req.Get("BBOX");
@@ -113,21 +113,16 @@ namespace GisServer
             {
                 double[] b = Maps.Numbers(bbox, 4);
                 if (b == null) return Error(400, "InvalidParameterValue", "bbox", "BBOX must be minx,miny,maxx,maxy[,crs]");
-                // The data file is in northing,easting order (urn:ogc:def:crs:EPSG::2180); a short "EPSG:n" box is easting,northing.
-                string crs = bbox.Split(',').Skip(4).FirstOrDefault() ?? "";
-                if (crs.StartsWith("EPSG:", StringComparison.OrdinalIgnoreCase)) b = new[] { b[1], b[0], b[3], b[2] };
                 hits = hits.Where(f => { double[] e = Envelope(f); return e[0] <= b[2] && e[2] >= b[0] && e[1] <= b[3] && e[3] >= b[1]; });
             }
             var matched = hits.ToList();
-            int count = req.Int("COUNT", req.Int("MAXFEATURES", int.MaxValue));
-            var returned = req.Get("RESULTTYPE", "").Equals("hits", StringComparison.OrdinalIgnoreCase) ? new List<XElement>() : matched.Take(count).ToList();
 
             var fc = new XElement(WfsNs + "FeatureCollection",
                 new XAttribute(XNamespace.Xmlns + "wfs", WfsNs), new XAttribute(XNamespace.Xmlns + "gml", Gml),
                 _root.Attributes().Where(a => a.IsNamespaceDeclaration && a.Value != Gml.NamespaceName),
                 new XAttribute("timeStamp", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ")),
-                new XAttribute("numberMatched", matched.Count), new XAttribute("numberReturned", returned.Count),
-                returned.Select(f => new XElement(WfsNs + "member", new XElement(f))));
+                new XAttribute("numberMatched", matched.Count), new XAttribute("numberReturned", matched.Count),
+                matched.Select(f => new XElement(WfsNs + "member", new XElement(f))));
             return Response.Xml(new XDeclaration("1.0", "UTF-8", null) + "\n" + fc.ToString());
         }
     }

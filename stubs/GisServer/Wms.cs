@@ -56,7 +56,7 @@ namespace GisServer
     <MaxHeight>8192</MaxHeight>
   </Service>
   <Capability>
-    <Request>{op("GetCapabilities", "\n        <Format>text/xml</Format>")}{op("GetMap", "\n        <Format>image/png</Format>\n        <Format>image/jpeg</Format>")}
+    <Request>{op("GetCapabilities", "\n        <Format>text/xml</Format>")}{op("GetMap", "\n        <Format>image/png</Format>")}
     </Request>
     <Exception><Format>XML</Format></Exception>
     <Layer>
@@ -79,18 +79,17 @@ namespace GisServer
             if (layers.Length == 0) return Error("MissingOrInvalidParameter", "LAYERS is missing");
             string unknown = layers.FirstOrDefault(n => !Layers.Any(l => l[0] == n));
             if (unknown != null) return Error("LayerNotDefined", "Layer '" + unknown + "' is not defined");
-            string crs = req.Get("CRS") ?? req.Get("SRS") ?? "";
+            string crs = req.Get("CRS", "");
             if (!Crs.Contains(crs, StringComparer.OrdinalIgnoreCase)) return Error("InvalidCRS", "CRS '" + crs + "' is not supported");
             string format = req.Get("FORMAT", "image/png").ToLowerInvariant();
-            ImageFormat fmt = format == "image/png" ? ImageFormat.Png : format == "image/jpeg" ? ImageFormat.Jpeg : null;
-            if (fmt == null) return Error("InvalidFormat", "FORMAT '" + format + "' is not supported");
+            if (format != "image/png") return Error("InvalidFormat", "FORMAT '" + format + "' is not supported");
             double[] b = Maps.Numbers(req.Get("BBOX"), 4);
             if (b == null || b[2] <= b[0] || b[3] <= b[1]) return Error("MissingOrInvalidParameter", "BBOX must be minx,miny,maxx,maxy");
             int w = req.Int("WIDTH", 0), h = req.Int("HEIGHT", 0);
             if (w < 1 || h < 1 || w > 8192 || h > 8192) return Error("MissingOrInvalidParameter", "WIDTH and HEIGHT must be 1..8192");
             string caption = $"{string.Join(",", layers)} [{req.Get("STYLES", "default")}]\n{crs}\n{req.Get("BBOX")}";
-            byte[] body = Maps.Image(w, h, Maps.Tint(string.Join(",", layers)), g => Maps.Grid(g, w, h, b[0], b[1], b[2], b[3], caption), fmt);
-            return new Response { ContentType = format, Body = body };
+            byte[] body = Maps.Image(w, h, Maps.Tint(string.Join(",", layers)), g => Maps.Grid(g, w, h, b[0], b[1], b[2], b[3], caption), ImageFormat.Png);
+            return Maps.Png(body);
         }
     }
 }
