@@ -21,7 +21,6 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 	{
 		public Document MdiActiveDocument { get; internal set; }
 		public bool IsApplicationContext => false;
-		public int Count => MdiActiveDocument == null ? 0 : 1;
 	}
 
 	public partial class Document
@@ -88,8 +87,7 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 	{
 		static readonly Dictionary<string, object> _vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
 		{
-			["CMDECHO"] = (short)1, ["CMDNAMES"] = "", ["LUPREC"] = (short)4, ["CVPORT"] = (short)2, ["PICKFIRST"] = (short)1,
-			["DWGPREFIX"] = "", ["TILEMODE"] = (short)1,
+			["CMDECHO"] = (short)1, ["CMDNAMES"] = "", ["LUPREC"] = (short)4, ["CVPORT"] = (short)2,
 		};
 		public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
 		/// <summary>Set by the host: runs a command by name and says whether it knew it.</summary>
@@ -112,10 +110,6 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 			switch (name.ToUpperInvariant())
 			{
 				case "TEXTSTYLE": return ((SymbolTableRecord)db.Textstyle.Obj).Name;
-				case "CLAYER": return ((SymbolTableRecord)db.Clayer.Obj).Name;
-				case "DWGNAME": return db.Filename;
-				case "VIEWCTR": var v = DocumentManager.MdiActiveDocument.View; return new Point3d(v.CenterPoint.X, v.CenterPoint.Y, 0);
-				case "VIEWSIZE": return DocumentManager.MdiActiveDocument.View.Height;
 			}
 			if (_vars.TryGetValue(name, out var val)) return val;
 			throw new ArgumentException("unknown system variable " + name);
@@ -126,17 +120,11 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 			switch (name.ToUpperInvariant())
 			{
 				case "TEXTSTYLE": db.Textstyle = ((TextStyleTable)db.TextStyleTableId.Obj)[value.ToString()]; return;
-				case "CLAYER": db.Clayer = ((LayerTable)db.LayerTableId.Obj)[value.ToString()]; return;
 			}
 			if (!_vars.ContainsKey(name)) throw new ArgumentException("unknown system variable " + name);
 			_vars[name] = value is int i ? (short)i : value;
 		}
 
 		public static DialogResult ShowModalDialog(Form form) => form.ShowDialog();
-		public static DialogResult ShowModalDialog(IWin32Window owner, Form form) => form.ShowDialog(owner);
-		public static DialogResult ShowModalDialog(IWin32Window owner, Form form, bool persistSizeAndPosition) => form.ShowDialog(owner);
-		public static void ShowModelessDialog(Form form) => form.Show();
-		public static void ShowModelessDialog(IWin32Window owner, Form form) => form.Show(owner);
-		public static void ShowAlertDialog(string message) => DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n" + message + "\n");
 	}
 }

@@ -15,8 +15,6 @@ namespace ZwSoft.ZwCAD.Colors
 		public byte Red => ColorValue.R;
 		public byte Green => ColorValue.G;
 		public byte Blue => ColorValue.B;
-		public bool IsByLayer => ColorMethod == ColorMethod.ByLayer;
-		public bool IsByAci => ColorMethod == ColorMethod.ByAci;
 
 		public static Color FromColorIndex(ColorMethod method, short index)
 			=> new Color { ColorMethod = index == 256 ? ColorMethod.ByLayer : index == 0 ? ColorMethod.ByBlock : method, ColorIndex = index, ColorValue = AciToRgb(index) };
@@ -66,8 +64,6 @@ namespace ZwSoft.ZwCAD.Colors
 			return best;
 		}
 		public override string ToString() => ColorMethod == ColorMethod.ByColor ? Red + "," + Green + "," + Blue : ColorMethod == ColorMethod.ByLayer ? "BYLAYER" : ColorIndex.ToString();
-		public override bool Equals(object o) => o is Color c && c.ColorMethod == ColorMethod && c.ColorIndex == ColorIndex && c.ColorValue.ToArgb() == ColorValue.ToArgb();
-		public override int GetHashCode() => ColorIndex ^ ColorValue.ToArgb();
 	}
 
 	public partial struct Transparency
@@ -75,7 +71,6 @@ namespace ZwSoft.ZwCAD.Colors
 		public byte Alpha { get; }
 		public TransparencyMethod TransparencyMethod { get; }
 		public Transparency(byte alpha) { Alpha = alpha; TransparencyMethod = TransparencyMethod.ByAlpha; }
-		public Transparency(TransparencyMethod method) { Alpha = 255; TransparencyMethod = method; }
 		public bool IsByAlpha => TransparencyMethod == TransparencyMethod.ByAlpha;
 		public override string ToString() => IsByAlpha ? Alpha.ToString() : TransparencyMethod.ToString();
 	}

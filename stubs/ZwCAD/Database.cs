@@ -41,23 +41,12 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public bool IsErased => Obj != null && Obj.IsErased;
 		public Handle Handle => Obj == null ? new Handle(0) : Obj.Handle;
 		public Database Database => Obj?.Database;
-		public RXClass ObjectClass => Obj == null ? null : RXClass.GetClass(Obj.GetType());
 		public DBObject GetObject(OpenMode mode) => Database.TransactionManager.GetObject(this, mode, false);
-		public DBObject GetObject(OpenMode mode, bool openErased) => Database.TransactionManager.GetObject(this, mode, openErased);
 		public static bool operator ==(ObjectId a, ObjectId b) => ReferenceEquals(a.Obj, b.Obj);
 		public static bool operator !=(ObjectId a, ObjectId b) => !(a == b);
 		public override bool Equals(object o) => o is ObjectId id && id == this;
 		public override int GetHashCode() => Obj == null ? 0 : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(Obj);
 		public override string ToString() => "(" + Handle + ")";
-	}
-
-	public partial class RXClass
-	{
-		public string Name { get; private set; }
-		public string DxfName => Name.ToUpperInvariant();
-		public static RXClass GetClass(Type t) => new RXClass { Name = "Zc" + (t.Name == "DBObject" ? "DbObject" : "Db" + t.Name) };
-		public override bool Equals(object o) => o is RXClass c && c.Name == Name;
-		public override int GetHashCode() => Name.GetHashCode();
 	}
 
 	public partial class ObjectIdCollection : List<ObjectId>, IDisposable
@@ -77,8 +66,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public short TypeCode { get; }
 		public object Value { get; }
 		public TypedValue(int typeCode, object value) { TypeCode = (short)typeCode; Value = value; }
-		public TypedValue(int typeCode) : this(typeCode, null) { }
-		public override string ToString() => "(" + TypeCode + "," + Value + ")";
 	}
 
 	public partial class ResultBuffer : DisposableWrapper, IEnumerable<TypedValue>
@@ -91,7 +78,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public ResultBufferEnumerator GetEnumerator() => new ResultBufferEnumerator(Items);
 		IEnumerator<TypedValue> IEnumerable<TypedValue>.GetEnumerator() => GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-		public override string ToString() => string.Join("", Items);
 	}
 
 	public partial class ResultBufferEnumerator : IEnumerator<TypedValue>
@@ -161,12 +147,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public ObjectId OwnerId => _owner == null ? ObjectId.Null : _owner.ObjectId;
 		public Database Database => _db;
 		public bool IsErased => _erased;
-		public bool IsWriteEnabled => true;
-		public bool IsNewObject => _db == null;
 
 		internal void Touch() => _db?.Touch(this);
 		public void UpgradeOpen() => Touch();
-		public void DowngradeOpen() { }
 		public virtual void Erase() => Erase(true);
 		public virtual void Erase(bool erasing) { Touch(); _erased = erasing; }
 
@@ -218,8 +201,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 
 		public ObjectIdCollection GetPersistentReactorIds()
 			=> new ObjectIdCollection(_reactors.Where(r => r._db != null && !r._erased).Select(r => r.ObjectId).ToArray());
-		public void AddPersistentReactor(ObjectId id) { Touch(); if (!_reactors.Contains(id.Obj)) _reactors.Add(id.Obj); }
-		public void RemovePersistentReactor(ObjectId id) { Touch(); _reactors.Remove(id.Obj); }
 		internal void AddReactor(DBObject r) { Touch(); if (!_reactors.Contains(r)) _reactors.Add(r); }
 
 		/// <summary>A copy outside any database, with no xdata owner links.</summary>
@@ -237,7 +218,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	{
 		long _nextHandle = 1;
 		internal readonly Dictionary<long, DBObject> Objects = new Dictionary<long, DBObject>();
-		internal readonly Dictionary<string, object> Variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		public TransactionManager TransactionManager { get; }
 		public ObjectId BlockTableId { get; }
 		public ObjectId LayerTableId { get; }
@@ -256,7 +236,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public Point3d Pextmax { get; private set; }
 		public string Filename { get; set; } = "Drawing1.dwg";
 
-		public Database() : this(true, true) { }
 		public Database(bool buildDefaultDrawing, bool noDocument)
 		{
 			TransactionManager = new TransactionManager(this);
@@ -321,7 +300,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public Transaction TopTransaction => Top;
 		public int NumberOfActiveTransactions => Stack.Count;
 		public Transaction StartTransaction() { var t = new Transaction(this); Stack.Add(t); return t; }
-		public DBObject GetObject(ObjectId id, OpenMode mode) => GetObject(id, mode, false);
 		public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased)
 		{
 			if (id.IsNull) throw new RtException(ErrorStatus.NullObjectId);
@@ -330,7 +308,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 			if (mode == OpenMode.ForWrite) id.Obj.Touch();
 			return id.Obj;
 		}
-		public void AddNewlyCreatedDBObject(DBObject obj, bool add) { }
 
 		internal void End(Transaction t, bool commit)
 		{
@@ -357,14 +334,12 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		internal readonly HashSet<DBObject> Added = new HashSet<DBObject>();
 		bool _ended;
 		internal Transaction(TransactionManager tm) { _tm = tm; }
-		public TransactionManager TransactionManager => _tm;
 		internal void Snap(DBObject o)
 		{
 			if (!Added.Contains(o) && !Snaps.ContainsKey(o)) Snaps.Add(o, new ObjectState(o));
 		}
 		public DBObject GetObject(ObjectId id, OpenMode mode) => _tm.GetObject(id, mode, false);
 		public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => _tm.GetObject(id, mode, openErased);
-		public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer) => _tm.GetObject(id, mode, openErased);
 		public void AddNewlyCreatedDBObject(DBObject obj, bool add)
 		{
 			if (obj._db == null) throw new RtException(ErrorStatus.NullObjectId, "object must be added to the database first");
@@ -387,16 +362,13 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		int _anonymous;
 		IEnumerable<KeyValuePair<string, DBObject>> Live => _items.Where(i => !i.Value._erased && i.Value._db != null);
 		KeyValuePair<string, DBObject> Find(string key) => Live.FirstOrDefault(i => string.Equals(i.Key, key, StringComparison.OrdinalIgnoreCase));
-		public int Count => Live.Count();
 		public bool Contains(string key) => Find(key).Value != null;
-		public bool Contains(ObjectId id) => Live.Any(i => i.Value == id.Obj);
 		public ObjectId GetAt(string key)
 		{
 			var f = Find(key).Value;
 			if (f == null) throw new RtException(ErrorStatus.KeyNotFound, key);
 			return f.ObjectId;
 		}
-		public string NameAt(ObjectId id) => Live.FirstOrDefault(i => i.Value == id.Obj).Key;
 		public ObjectId SetAt(string key, DBObject obj)
 		{
 			if (_db == null) throw new RtException(ErrorStatus.InvalidObjectId, "dictionary is not in a database");
@@ -406,14 +378,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 			if (obj._db == null) _db.Register(obj, this); else { obj.Touch(); obj._owner = this; }
 			_items.Add(new KeyValuePair<string, DBObject>(key, obj));
 			return obj.ObjectId;
-		}
-		public ObjectId Remove(string key)
-		{
-			var f = Find(key).Value;
-			if (f == null) throw new RtException(ErrorStatus.KeyNotFound, key);
-			Touch();
-			_items.RemoveAll(i => i.Value == f);
-			return f.ObjectId;
 		}
 		public void Remove(ObjectId id) { Touch(); _items.RemoveAll(i => i.Value == id.Obj); }
 		public IEnumerator<DBDictionaryEntry> GetEnumerator() => Live.Select(i => new DBDictionaryEntry(i.Key, i.Value.ObjectId)).ToList().GetEnumerator();
@@ -441,7 +405,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		internal List<SymbolTableRecord> _records = new List<SymbolTableRecord>();
 		IEnumerable<SymbolTableRecord> Live => _records.Where(r => !r._erased && r._db != null);
 		public bool Has(string name) => Live.Any(r => string.Equals(r.Name, name, StringComparison.OrdinalIgnoreCase));
-		public bool Has(ObjectId id) => Live.Any(r => r == id.Obj);
 		public ObjectId this[string name]
 		{
 			get
@@ -473,16 +436,11 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	public partial class LayerTableRecord : SymbolTableRecord
 	{
 		public Colors.Color Color { get; set; } = Colors.Color.FromColorIndex(Colors.ColorMethod.ByAci, 7);
-		public bool IsOff { get; set; }
-		public bool IsFrozen { get; set; }
-		public bool IsLocked { get; set; }
 	}
 
 	public partial class TextStyleTableRecord : SymbolTableRecord
 	{
-		public double TextSize { get; set; }
 		public string FileName { get; set; } = "";
-		public double XScale { get; set; } = 1;
 	}
 
 	public partial class BlockTableRecordEnumerator : IEnumerator<ObjectId>
@@ -502,7 +460,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public const string ModelSpace = "*Model_Space";
 		public const string PaperSpace = "*Paper_Space";
 		internal List<Entity> Items = new List<Entity>();
-		public bool IsLayout => Name.StartsWith("*");
 		public ObjectId AppendEntity(Entity ent)
 		{
 			if (_db == null) throw new RtException(ErrorStatus.InvalidObjectId, "block is not in a database");

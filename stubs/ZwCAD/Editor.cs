@@ -26,9 +26,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 	public partial class Keyword { public string GlobalName { get; internal set; } public string LocalName { get; internal set; } }
 	public partial class KeywordCollection : List<Keyword>
 	{
-		public string Default { get; set; }
 		public void Add(string globalName) => Add(globalName, globalName, globalName);
-		public void Add(string globalName, string localName) => Add(globalName, localName, localName);
 		public void Add(string globalName, string localName, string displayName) => Add(new Keyword { GlobalName = globalName, LocalName = localName });
 		internal Keyword Match(string word) => this.FirstOrDefault(k => string.Equals(k.GlobalName, word, StringComparison.OrdinalIgnoreCase) || string.Equals(k.LocalName, word, StringComparison.OrdinalIgnoreCase));
 	}
@@ -52,7 +50,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 		internal readonly List<KeyValuePair<Type, bool>> Allowed = new List<KeyValuePair<Type, bool>>();
 		internal string Reject = "";
 		public PromptEntityOptions(string message) : base(message) { }
-		public bool AllowObjectOnLockedLayer { get; set; }
 		public void SetRejectMessage(string message) => Reject = message;
 		public void AddAllowedClass(Type type, bool exactMatch) => Allowed.Add(new KeyValuePair<Type, bool>(type, exactMatch));
 	}
@@ -85,12 +82,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 		public PromptDoubleOptions(string message) : base(message) { }
 		public double DefaultValue { get; set; }
 	}
-	public partial class PromptDistanceOptions : PromptDoubleOptions
-	{
-		public PromptDistanceOptions(string message) : base(message) { }
-		public Point3d BasePoint { get; set; }
-		public bool UseBasePoint { get; set; }
-	}
 	public partial class PromptStringOptions : PromptOptions
 	{
 		public PromptStringOptions(string message) : base(message) { }
@@ -98,19 +89,10 @@ namespace ZwSoft.ZwCAD.EditorInput
 		public string DefaultValue { get; set; } = "";
 		public bool UseDefaultValue { get; set; }
 	}
-	public partial class PromptKeywordOptions : PromptOptions
-	{
-		public PromptKeywordOptions(string message) : base(message) { }
-		public PromptKeywordOptions(string messageAndKeywords, string globalKeywords) : base("") { SetMessageAndKeywords(messageAndKeywords, globalKeywords); }
-	}
 	public partial class PromptSelectionOptions
 	{
 		public string MessageForAdding { get; set; } = "Select objects: ";
-		public string MessageForRemoval { get; set; } = "";
 		public bool SingleOnly { get; set; }
-		public bool AllowDuplicates { get; set; }
-		public bool RejectObjectsOnLockedLayers { get; set; }
-		public KeywordCollection Keywords { get; } = new KeywordCollection();
 	}
 
 	public partial class PromptResult
@@ -118,7 +100,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 		internal PromptResult(PromptStatus status, string text = "") { Status = status; StringResult = text; }
 		public PromptStatus Status { get; }
 		public string StringResult { get; }
-		public override string ToString() => "(" + Status + "," + StringResult + ")";
 	}
 	public partial class PromptEntityResult : PromptResult
 	{
@@ -151,8 +132,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 		readonly ObjectId[] _ids;
 		SelectionSet(ObjectId[] ids) { _ids = ids; }
 		public static SelectionSet FromObjectIds(ObjectId[] ids) => new SelectionSet(ids.ToArray());
-		public int Count => _ids.Length;
-		public SelectedObject this[int i] => new SelectedObject(_ids[i]);
 		public ObjectId[] GetObjectIds() => _ids.ToArray();
 		public IEnumerator<SelectedObject> GetEnumerator() => _ids.Select(i => new SelectedObject(i)).GetEnumerator();
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
@@ -169,7 +148,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 	{
 		readonly TypedValue[] _values;
 		public SelectionFilter(TypedValue[] values) { _values = values; }
-		public TypedValue[] GetFilter() => _values;
 		internal bool Accepts(Entity e)
 		{
 			foreach (var v in _values)
@@ -203,7 +181,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 		}
 	}
 
-	public partial class PointMonitorContext { public bool PointComputed => false; public Point3d ComputedPoint => Point3d.Origin; }
+	public partial class PointMonitorContext { public bool PointComputed => false; }
 	public partial class PointMonitorEventArgs : EventArgs
 	{
 		public PointMonitorContext Context { get; } = new PointMonitorContext();
@@ -227,13 +205,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 	public partial class JigPromptPointOptions : PromptPointOptions
 	{
 		public JigPromptPointOptions() : base("") { }
-		public JigPromptPointOptions(string message) : base(message) { }
-		public UserInputControls UserInputControls { get; set; }
-	}
-	public partial class JigPromptDistanceOptions : PromptDistanceOptions
-	{
-		public JigPromptDistanceOptions() : base("") { }
-		public JigPromptDistanceOptions(string message) : base(message) { }
 		public UserInputControls UserInputControls { get; set; }
 	}
 	public partial class JigPrompts
@@ -242,7 +213,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 		internal PromptResult Last;
 		internal JigPrompts(Editor ed) { _ed = ed; }
 		public PromptPointResult AcquirePoint(JigPromptPointOptions options) { var r = _ed.GetPoint(options); Last = r; return r; }
-		public PromptDoubleResult AcquireDistance(JigPromptDistanceOptions options) { var r = _ed.GetDouble(options); Last = r; return r; }
 	}
 
 	public partial class Editor
@@ -259,7 +229,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 			Console.Out.Flush();
 		}
 		public void UpdateScreen() { }
-		public void Regen() { }
 
 		/// <summary>Prints the prompt and reads one answer; null at end of input.</summary>
 		internal string Ask(string message)
@@ -292,7 +261,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 			return false;
 		}
 
-		public PromptPointResult GetPoint(string message) => GetPoint(new PromptPointOptions(message));
 		public PromptPointResult GetPoint(PromptPointOptions o)
 		{
 			while (true)
@@ -304,9 +272,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 			}
 		}
 		public PromptPointResult GetCorner(PromptCornerOptions o) => GetPoint(o);
-		public PromptPointResult GetCorner(string message, Point3d basePoint) => GetPoint(new PromptCornerOptions(message, basePoint));
 
-		public PromptIntegerResult GetInteger(string message) => GetInteger(new PromptIntegerOptions(message));
 		public PromptIntegerResult GetInteger(PromptIntegerOptions o)
 		{
 			while (true)
@@ -319,7 +285,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 				WriteMessage("\nRequires a valid integer.");
 			}
 		}
-		public PromptDoubleResult GetDouble(string message) => GetDouble(new PromptDoubleOptions(message));
 		public PromptDoubleResult GetDouble(PromptDoubleOptions o)
 		{
 			while (true)
@@ -332,8 +297,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 				WriteMessage("\nRequires a valid number.");
 			}
 		}
-		public PromptDoubleResult GetDistance(PromptDistanceOptions o) => GetDouble(o);
-		public PromptResult GetString(string message) => GetString(new PromptStringOptions(message));
 		public PromptResult GetString(PromptStringOptions o)
 		{
 			var line = Ask(o.FullMessage);
@@ -341,26 +304,12 @@ namespace ZwSoft.ZwCAD.EditorInput
 			if (line.Length == 0 && o.UseDefaultValue) line = o.DefaultValue;
 			return new PromptResult(PromptStatus.OK, o.AllowSpaces ? line : line.Split(' ')[0]);
 		}
-		public PromptResult GetKeywords(PromptKeywordOptions o)
-		{
-			while (true)
-			{
-				var line = Ask(o.FullMessage);
-				if (line == null) return new PromptResult(PromptStatus.Cancel);
-				if (line.Length == 0 && o.Keywords.Default != null) return new PromptResult(PromptStatus.OK, o.Keywords.Default);
-				if (line.Length == 0 && o.AllowNone) return new PromptResult(PromptStatus.None);
-				var k = o.Keywords.Match(line);
-				if (k != null) return new PromptResult(PromptStatus.OK, k.GlobalName);
-				WriteMessage("\nInvalid option keyword.");
-			}
-		}
 
 		internal DBObject Lookup(string handle)
 		{
 			try { return _doc.Database.GetObjectId(false, new Handle(Convert.ToInt64(handle, 16)), 0).Obj; }
 			catch (Exception) { return null; }
 		}
-		public PromptEntityResult GetEntity(string message) => GetEntity(new PromptEntityOptions(message));
 		public PromptEntityResult GetEntity(PromptEntityOptions o)
 		{
 			while (true)
@@ -382,7 +331,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 			return ids.Length == 0 ? new PromptSelectionResult(PromptStatus.Error) : new PromptSelectionResult(PromptStatus.OK, SelectionSet.FromObjectIds(ids));
 		}
 		public PromptSelectionResult GetSelection() => GetSelection(new PromptSelectionOptions(), null);
-		public PromptSelectionResult GetSelection(SelectionFilter filter) => GetSelection(new PromptSelectionOptions(), filter);
 		public PromptSelectionResult GetSelection(PromptSelectionOptions o) => GetSelection(o, null);
 		public PromptSelectionResult GetSelection(PromptSelectionOptions o, SelectionFilter filter)
 		{
@@ -405,13 +353,6 @@ namespace ZwSoft.ZwCAD.EditorInput
 		public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon) => SelectCrossingPolygon(polygon, null);
 		public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon, SelectionFilter filter)
 			=> Result(Space(filter).Where(e => Area.Crosses(Area.Outline(e), polygon.ToList())));
-		public PromptSelectionResult SelectWindowPolygon(Point3dCollection polygon) => SelectWindowPolygon(polygon, null);
-		public PromptSelectionResult SelectWindowPolygon(Point3dCollection polygon, SelectionFilter filter)
-			=> Result(Space(filter).Where(e => Area.Outline(e).All(p => Area.Inside(p, polygon.ToList()))));
-		public PromptSelectionResult SelectCrossingWindow(Point3d p1, Point3d p2) => SelectCrossingPolygon(Area.Box(p1, p2), null);
-		public PromptSelectionResult SelectCrossingWindow(Point3d p1, Point3d p2, SelectionFilter filter) => SelectCrossingPolygon(Area.Box(p1, p2), filter);
-		public PromptSelectionResult SelectWindow(Point3d p1, Point3d p2) => SelectWindowPolygon(Area.Box(p1, p2), null);
-		public PromptSelectionResult SelectWindow(Point3d p1, Point3d p2, SelectionFilter filter) => SelectWindowPolygon(Area.Box(p1, p2), filter);
 
 		public ViewTableRecord GetCurrentView() => _doc.View.Copy();
 		public void SetCurrentView(ViewTableRecord view) { _doc.View = view.Copy(); _doc.OnViewChanged(); }
@@ -426,7 +367,7 @@ namespace ZwSoft.ZwCAD.EditorInput
 		}
 	}
 
-	/// <summary>Plane tests behind the crossing and window selections.</summary>
+	/// <summary>Plane tests behind the crossing selections.</summary>
 	static class Area
 	{
 		internal static Point3dCollection Box(Point3d a, Point3d b)

@@ -24,16 +24,9 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		internal Color _color = Color.FromColorIndex(ColorMethod.ByLayer, 256);
 		internal Transparency _transparency;
 		public string Layer { get => _layer; set { Touch(); _layer = value; } }
-		public ObjectId LayerId
-		{
-			get { var lt = (LayerTable)_db?.LayerTableId.Obj; return lt != null && lt.Has(_layer) ? lt[_layer] : ObjectId.Null; }
-			set => Layer = ((LayerTableRecord)value.Obj).Name;
-		}
 		public Color Color { get => _color; set { Touch(); _color = value; } }
 		public int ColorIndex { get => _color.ColorIndex; set => Color = Color.FromColorIndex(ColorMethod.ByAci, (short)value); }
 		public Transparency Transparency { get => _transparency; set { Touch(); _transparency = value; } }
-		public string Linetype { get; set; } = "ByLayer";
-		public bool Visible { get; set; } = true;
 		public void SetDatabaseDefaults() => SetDatabaseDefaults(HostApplicationServices.WorkingDatabase);
 		public void SetDatabaseDefaults(Database db)
 		{
@@ -46,8 +39,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public virtual void TransformBy(Matrix3d m) => throw new RtException(ErrorStatus.NotImplementedYet, GetType().Name + ".TransformBy");
 		public Entity GetTransformedCopy(Matrix3d m) { var c = (Entity)Clone(); c.TransformBy(m); return c; }
 		public virtual void Explode(DBObjectCollection entitySet) => throw new RtException(ErrorStatus.NotApplicable, GetType().Name + " cannot be exploded");
-		public void Highlight() { }
-		public void Unhighlight() { }
 		internal static Extents3d ExtentsOf(IEnumerable<Point3d> pts)
 		{
 			var e = new Extents3d();
@@ -67,8 +58,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public virtual bool Closed { get; set; }
 		public virtual Point3d StartPoint { get => Path()[0]; set => throw new RtException(ErrorStatus.NotApplicable); }
 		public virtual Point3d EndPoint { get => Path().Last(); set => throw new RtException(ErrorStatus.NotApplicable); }
-		public double StartParam => ToParam(0);
-		public double EndParam => ToParam(Path().Count - 1);
 		int Seg(List<Point3d> p, double s) => Math.Max(0, Math.Min(p.Count - 2, (int)Math.Floor(s)));
 		public Point3d GetPointAtParameter(double param)
 		{
@@ -111,22 +100,12 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 			return ToParam(param);
 		}
 		public double GetDistAtPoint(Point3d pt) => GetDistanceAtParameter(GetParameterAtPoint(pt));
-		public Point3d GetClosestPointTo(Point3d pt, bool extend) => GetPointAtParameter(GetParameterAtPoint(pt));
 		public Vector3d GetFirstDerivative(double param)
 		{
 			var p = Path(); int i = Seg(p, ToSeg(param));
 			return p.Count < 2 ? new Vector3d() : (p[i + 1] - p[i]) * (ToSeg(1) == 1 ? 1 : 1 / (ToParam(1) - ToParam(0)));
 		}
 		public Vector3d GetFirstDerivative(Point3d pt) => GetFirstDerivative(GetParameterAtPoint(pt));
-		public virtual double Area
-		{
-			get
-			{
-				var p = Path(); double a = 0;
-				for (int k = 0; k < p.Count; k++) { var n = p[(k + 1) % p.Count]; a += p[k].X * n.Y - n.X * p[k].Y; }
-				return Math.Abs(a) / 2;
-			}
-		}
 		internal double PathLength { get { var p = Path(); double d = 0; for (int k = 0; k < p.Count - 1; k++) d += p[k].DistanceTo(p[k + 1]); return d; } }
 		public override Extents3d GeometricExtents => ExtentsOf(Path());
 	}
@@ -142,8 +121,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public override Point3d StartPoint { get => _start; set { Touch(); _start = value; } }
 		public override Point3d EndPoint { get => _end; set { Touch(); _end = value; } }
 		public double Length => _start.DistanceTo(_end);
-		public Vector3d Delta => _end - _start;
-		public double Angle => new Vector2d(_end.X - _start.X, _end.Y - _start.Y).Angle;
 		public override void TransformBy(Matrix3d m) { Touch(); _start = _start.TransformBy(m); _end = _end.TransformBy(m); }
 	}
 
@@ -155,18 +132,13 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		internal double _elevation;
 		public int NumberOfVertices => _points.Count;
 		public override bool Closed { get => _closed; set { Touch(); _closed = value; } }
-		public double Elevation { get => _elevation; set { Touch(); _elevation = value; } }
-		public Vector3d Normal => Vector3d.ZAxis;
 		public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth)
 		{
 			Touch(); _points.Insert(index, pt); _bulges.Insert(index, bulge);
 		}
-		public void RemoveVertexAt(int index) { Touch(); _points.RemoveAt(index); _bulges.RemoveAt(index); }
 		public void SetPointAt(int index, Point2d pt) { Touch(); _points[index] = pt; }
 		public Point2d GetPoint2dAt(int index) => _points[index];
 		public Point3d GetPoint3dAt(int index) => new Point3d(_points[index].X, _points[index].Y, _elevation);
-		public double GetBulgeAt(int index) => _bulges[index];
-		public void SetBulgeAt(int index, double bulge) { Touch(); _bulges[index] = bulge; }
 		internal override List<Point3d> Path()
 		{
 			var p = Enumerable.Range(0, _points.Count).Select(GetPoint3dAt).ToList();
@@ -213,7 +185,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 			if (_closed && p.Count > 1) p.Add(p[0]);
 			return p;
 		}
-		public double Length => PathLength;
 		public override void TransformBy(Matrix3d m) { Touch(); foreach (var v in _vertices) v.TransformBy(m); }
 		public IEnumerator<ObjectId> GetEnumerator() => _vertices.Where(v => !v._erased).Select(v => v.ObjectId).ToList().GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -244,7 +215,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		internal override List<Point3d> Path() => Enumerable.Range(0, N + 1).Select(i => _center + new Vector3d(Math.Cos(i * 2 * Math.PI / N), Math.Sin(i * 2 * Math.PI / N), 0) * _radius).ToList();
 		internal override double ToSeg(double param) => param * N / (2 * Math.PI);
 		internal override double ToParam(double seg) => seg * 2 * Math.PI / N;
-		public override double Area => Math.PI * _radius * _radius;
 		public override Extents3d GeometricExtents => new Extents3d(_center - new Vector3d(_radius, _radius, 0), _center + new Vector3d(_radius, _radius, 0));
 		public override void TransformBy(Matrix3d m) { Touch(); var p = (_center + Vector3d.XAxis * _radius).TransformBy(m); _center = _center.TransformBy(m); _radius = _center.DistanceTo(p); }
 	}
@@ -270,7 +240,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public string Text => _contents.Replace("\\P", "\n");
 		public Point3d Location { get => _location; set { Touch(); _location = value; } }
 		public double TextHeight { get => _height; set { Touch(); _height = value; } }
-		public double Width { get => _width; set { Touch(); _width = value; } }
 		public double Rotation { get => _rotation; set { Touch(); _rotation = value; } }
 		public AttachmentPoint Attachment { get => _attachment; set { Touch(); _attachment = value; } }
 		public ObjectId TextStyleId { get => _style; set { Touch(); _style = value; } }
@@ -304,13 +273,10 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	{
 		internal string _text = "";
 		internal Point3d _position;
-		internal double _height = 2.5, _rotation;
+		internal double _height = 2.5;
 		public string TextString { get => _text; set { Touch(); _text = value ?? ""; } }
 		public Point3d Position { get => _position; set { Touch(); _position = value; } }
 		public Point3d AlignmentPoint { get; set; }
-		public double Height { get => _height; set { Touch(); _height = value; } }
-		public double Rotation { get => _rotation; set { Touch(); _rotation = value; } }
-		public ObjectId TextStyleId { get; set; }
 		public override Extents3d GeometricExtents => ExtentsOf(new[] { _position, _position + new Vector3d(_text.Length * 0.6 * _height, _height, 0) });
 		public override void TransformBy(Matrix3d m) { Touch(); _position = _position.TransformBy(m); _height *= m.GetScale(); }
 	}
@@ -325,8 +291,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		internal List<AttributeReference> Items = new List<AttributeReference>();
 		readonly BlockReference _owner;
 		internal AttributeCollection(BlockReference owner) { _owner = owner; }
-		public int Count => Items.Count;
-		public ObjectId AppendAttribute(AttributeReference a) { _owner.Touch(); Items.Add(a); return _owner._db.Register(a, _owner); }
 		public IEnumerator<ObjectId> GetEnumerator() => Items.Where(a => !a._erased).Select(a => a.ObjectId).ToList().GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	}
@@ -339,10 +303,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public BlockReference() { }
 		public BlockReference(Point3d position, ObjectId blockTableRecord) { _position = position; _block = blockTableRecord; }
 		public Point3d Position { get => _position; set { Touch(); _position = value; } }
-		public ObjectId BlockTableRecord => _block;
-		public string Name => (_block.Obj as BlockTableRecord)?.Name ?? "";
 		public bool IsDynamicBlock => false;
-		public double Rotation { get; set; }
 		public AttributeCollection AttributeCollection => _attributes ?? (_attributes = new AttributeCollection(this));
 		IEnumerable<Entity> Parts() => ((_block.Obj as BlockTableRecord)?.Items ?? new List<Entity>()).Where(e => !e._erased);
 		public override Extents3d GeometricExtents => ExtentsOf(Parts().SelectMany(e => { var x = e.GeometricExtents; return new[] { x.MinPoint, x.MaxPoint }; }).Select(p => p + _position.GetAsVector()).DefaultIfEmpty(_position));
@@ -360,8 +321,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public HatchPatternType PatternType { get; private set; }
 		public bool Associative { get; set; }
 		public double PatternScale { get; set; } = 1;
-		public double PatternAngle { get; set; }
-		public Color BackgroundColor { get; set; }
 		public int NumberOfLoops => _loops.Count;
 		public void SetHatchPattern(HatchPatternType type, string name) { Touch(); PatternType = type; PatternName = name; }
 		public void AppendLoop(HatchLoopTypes type, ObjectIdCollection ids) { Touch(); _loops.Add(new ObjectIdCollection(ids.ToArray())); }
@@ -380,10 +339,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	public partial class RasterImageDef : DBObject
 	{
 		public string SourceFileName { get; set; } = "";
-		public string ActiveFileName => SourceFileName;
 		public bool IsLoaded { get; private set; }
 		public Vector2d Size { get; private set; }
-		public Vector2d ResolutionMMPerPixel => new Vector2d(1, 1);
 		public void Load()
 		{
 			if (!File.Exists(SourceFileName)) throw new RtException(ErrorStatus.FileNotFound, SourceFileName);
@@ -412,7 +369,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public string Path => (_def.Obj as RasterImageDef)?.SourceFileName;
 		public static void EnableReactors(bool enable) { }
 		public void AssociateRasterDef(RasterImageDef def) { Touch(); _def = def.ObjectId; def.AddReactor(this); }
-		public void AssociateRasterDef(ObjectId def) => AssociateRasterDef((RasterImageDef)def.Obj);
 		IEnumerable<Point3d> Corners()
 		{
 			var o = _orientation;
@@ -430,7 +386,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	public partial class CellContent
 	{
 		public string TextString { get; set; } = "";
-		public object Value { get => TextString; set => TextString = value?.ToString() ?? ""; }
 	}
 
 	public partial class CellContentsCollection : IEnumerable<CellContent>
@@ -452,7 +407,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 			set { if (Contents.Count == 0) Contents.Add(); Contents[0].TextString = value ?? ""; }
 		}
 		public object Value { get => TextString; set => TextString = value?.ToString() ?? ""; }
-		public double TextHeight { get; set; } = 0.18;
 	}
 
 	public partial class Column { public double Width { get; set; } = 2.5; }
@@ -474,16 +428,8 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		public ObjectId TableStyle { get; set; }
 		public int NumRows => _rows.Count;
 		public int NumColumns => _columns.Count;
-		public List<Row> Rows => _rows;
 		public List<Column> Columns => _columns;
 		public CellsIndexer Cells => new CellsIndexer(this);
-		public void SetSize(int rows, int columns)
-		{
-			Touch();
-			_rows = Enumerable.Range(0, rows).Select(i => new Row()).ToList();
-			_columns = Enumerable.Range(0, columns).Select(i => new Column()).ToList();
-			_cells = Enumerable.Range(0, rows).Select(r => Enumerable.Range(0, columns).Select(c => new Cell()).ToList()).ToList();
-		}
 		public void InsertRows(int row, double height, int rows)
 		{
 			Touch();
@@ -502,7 +448,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 				foreach (var r in _cells) r.Insert(column, new Cell());
 			}
 		}
-		public void DeleteRows(int row, int rows) { Touch(); _rows.RemoveRange(row, rows); _cells.RemoveRange(row, rows); }
 		public void GenerateLayout() { }
 		public double Width => _columns.Sum(c => c.Width);
 		public double Height => _rows.Sum(r => r.Height);
@@ -520,12 +465,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 	{
 		internal List<Entity> _members = new List<Entity>();
 		public Group() { }
-		public Group(string description, bool selectable) { Description = description; Selectable = selectable; }
-		public string Description { get; set; } = "";
-		public bool Selectable { get; set; } = true;
-		public string Name => (_owner as DBDictionary)?.NameAt(ObjectId);
 		IEnumerable<Entity> Live => _members.Where(e => !e._erased && e._db != null);
-		public int NumEntities => Live.Count();
 		public void Append(ObjectId id)
 		{
 			if (!(id.Obj is Entity e)) throw new RtException(ErrorStatus.WrongObjectType);
@@ -534,9 +474,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 			e.AddReactor(this);
 		}
 		public void Append(ObjectIdCollection ids) { foreach (ObjectId id in ids) Append(id); }
-		public void Remove(ObjectId id) { Touch(); _members.Remove(id.Obj as Entity); (id.Obj as Entity)?.RemovePersistentReactor(ObjectId); }
-		public void Clear() { foreach (var e in Live.ToList()) Remove(e.ObjectId); }
-		public bool Has(Entity e) => Live.Contains(e);
 		public ObjectId[] GetAllEntityIds() => Live.Select(e => e.ObjectId).ToArray();
 	}
 

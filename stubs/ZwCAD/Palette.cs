@@ -63,10 +63,7 @@ namespace ZwSoft.ZwCAD.ApplicationServices
 		public Document Document { get; }
 	}
 
-	public partial class DocumentDestroyedEventArgs : EventArgs
-	{
-		public string FileName { get; internal set; }
-	}
+	public partial class DocumentDestroyedEventArgs : EventArgs { }
 
 	public delegate void DocumentCollectionEventHandler(object sender, DocumentCollectionEventArgs e);
 	public delegate void DocumentDestroyedEventHandler(object sender, DocumentDestroyedEventArgs e);

@@ -12,17 +12,11 @@ namespace ZwSoft.ZwCAD.Runtime
 		NotOpenForWrite, WasErased, DuplicateKey
 	}
 
-	[Flags]
-	public enum CommandFlags { Modal = 0, Transparent = 1, UsePickSet = 2, Redraw = 4, NoHistory = 8, Session = 0x200000 }
-
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public partial class CommandMethodAttribute : Attribute
 	{
 		public string GlobalName { get; }
-		public CommandFlags Flags { get; }
 		public CommandMethodAttribute(string globalName) { GlobalName = globalName; }
-		public CommandMethodAttribute(string globalName, CommandFlags flags) { GlobalName = globalName; Flags = flags; }
-		public CommandMethodAttribute(string group, string globalName, CommandFlags flags) { GlobalName = globalName; Flags = flags; }
 	}
 
 	public interface IExtensionApplication

@@ -31,8 +31,6 @@ namespace ZwSoft.ZwCAD.DatabaseServices
 		internal double _radius, _startAngle, _endAngle;
 		public Arc() { }
 		public Arc(Point3d center, double radius, double startAngle, double endAngle) { _center = center; _radius = radius; _startAngle = startAngle; _endAngle = endAngle; }
-		public Point3d Center { get => _center; set { Touch(); _center = value; } }
-		public double Radius { get => _radius; set { Touch(); _radius = value; } }
 		internal override List<Point3d> Path()
 		{
 			var sweep = _endAngle - _startAngle;
