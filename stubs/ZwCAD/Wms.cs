@@ -1,8 +1,7 @@
 // Part of the CAD host stand-in (ZwSoft.ZwCAD.DatabaseServices) for the WMS import: a raster image's
 // clip boundary, kept in pixels, and its pixel-to-model transform (pixel 0,0 at the image's upper
-// left corner, rows counted downwards, the image's full pixel size spanning its orientation axes);
-// and, for the projection converter the import's dialog uses, a spline's control points, kept apart
-// from its fit points (a spline made from fit points has none). Not the host's code.
+// left corner, rows counted downwards, the image's full pixel size spanning its orientation axes).
+// Not the host's code.
 using System.Collections.Generic;
 using ZwSoft.ZwCAD.Geometry;
 
