@@ -179,7 +179,7 @@ namespace ZWGis.Tests
 				Get<ComboBox>(f, "tables_list").SelectedItem = "trees";
 				Click(f, "OK_button");
 			});
-			Run("GisReport", "Scale", "2", "50,60");
+			Run("GisReport", "Scale", "", "Scale", "2", "50,60");
 			using (var tr = Cad.Start())
 			{
 				var table = Cad.Space(tr).Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).OfType<Table>().Single();
@@ -247,7 +247,17 @@ namespace ZWGis.Tests
 			var ids = Import(Square(500000), Square(500100.1), Square(500201.1));
 			ActiveCRS.CRS = ProjectionInfo.FromEpsgCode(2180);
 			Assert.Equal(2180, ActiveCRS.CRS.AuthorityCode);
+			var plain = new Polyline();
+			plain.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
+			plain.AddVertexAt(1, new Point2d(1, 0), 0, 0, 0);
+			using (var tr = Cad.Start())
+			{
+				// Neither a text nor a polyline without data is a row of the query's table.
+				ids = ids.Concat(new[] { Cad.Add(tr, new DBText()).ObjectId, Cad.Add(tr, plain).ObjectId }).ToArray();
+				tr.Commit();
+			}
 			Assert.Equal(new[] { ids[1], ids[2] }, new ZwShp_Selector(new ObjectIdCollection(ids)).Select("[AREA] > 6").ToArray());
+			ids = ids.Take(3).ToArray();
 			var area = new Shp_SelectorByArea(ids[0]);
 			area.Evaluate();
 			Assert.Equal(new[] { ids[0], ids[1] }, area.ToSelect.ToArray());

@@ -14,7 +14,8 @@ namespace ZWGis.Tests
 	{
 		const string Sample = @"<gml:FeatureCollection xmlns:gml='http://www.opengis.net/gml/3.2' xmlns:t='urn:test:1.0' xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:schemaLocation='urn:test:1.0 test.xsd'>
 <gml:featureMember><t:Pole gml:id='P.1'><t:nr>1</t:nr><t:g><gml:Point><gml:pos>20 10</gml:pos></gml:Point></t:g></t:Pole></gml:featureMember>
-<gml:featureMember><t:Road gml:id='C.1'><t:g><gml:Curve><gml:segments><gml:LineStringSegment><gml:posList>0 0 10 0 10 10</gml:posList></gml:LineStringSegment></gml:segments></gml:Curve></t:g></t:Road></gml:featureMember>
+<gml:featureMember><t:Road gml:id='C.1'><t:g><gml:Curve><gml:segments><gml:LineStringSegment><gml:posList>0 0
+10 0 10 10</gml:posList></gml:LineStringSegment></gml:segments></gml:Curve></t:g></t:Road></gml:featureMember>
 <gml:featureMember><t:Ditches gml:id='M.1'><t:g><gml:MultiCurve>
  <gml:curveMember><gml:Curve><gml:segments><gml:LineStringSegment><gml:posList>0 20 0 30</gml:posList></gml:LineStringSegment></gml:segments></gml:Curve></gml:curveMember>
  <gml:curveMember><gml:Curve><gml:segments><gml:LineStringSegment><gml:posList>5 20 5 30</gml:posList></gml:LineStringSegment></gml:segments></gml:Curve></gml:curveMember>

@@ -229,6 +229,9 @@ namespace ZWGis.Tests
 			Assert.Equal("PolygonShapefile 1", Export(0, 1));
 			Assert.Equal("LineShapefile 1", Export(0, 2));
 			Assert.Equal("LineShapefile 2", Export(1, 2));
+			var unwritable = new GIS.Gis_Export_options { Path = Path.Combine(Dir, "missing", "mixed.shp") };
+			using (var tr = Cad.Start())
+				Assert.Equal(ZwSoft.ZwCAD.Runtime.ErrorStatus.IncompleteObject, new ZWSHP_Exporter(new ObjectIdCollection { ids[0] }, unwritable, tr).Run());
 		}
 
 		[Fact]

@@ -45,9 +45,8 @@ namespace ZWGIS
 
         protected System.Collections.Generic.List<NetTopologySuite.Geometries.Coordinate> ReadCoordinates(string coords_str)
         {
-            // Splitting on single spaces turns double spaces into empty entries, which fail to
-            // parse and are skipped by the catch below.
-            var coords = coords_str.Split(" ".ToArray()).GetEnumerator();
+            // Values are split at any run of white space, line breaks included.
+            var coords = coords_str.Split((char[])null, StringSplitOptions.RemoveEmptyEntries).GetEnumerator();
 
             System.Collections.Generic.List<NetTopologySuite.Geometries.Coordinate> coordinates = new System.Collections.Generic.List<NetTopologySuite.Geometries.Coordinate>();
             System.Globalization.NumberFormatInfo provider = System.Globalization.CultureInfo.InvariantCulture.NumberFormat;

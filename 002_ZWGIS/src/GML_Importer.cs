@@ -65,8 +65,7 @@ namespace ZWGIS
             get
             {
                 ObjectIdCollection ids = new ObjectIdCollection();
-                // One id per drawer, so a drawer that drew nothing still contributes its Drawn
-                // value to the collection.
+                // Each drawer adds the ids it drew, so a drawer that drew nothing adds none.
                 Drawers.ForEach(n => ids.Add(n.Drawn));
                 return ids;
             }
@@ -101,8 +100,8 @@ namespace ZWGIS
         {
             get
             {
-                // Created lazily on first use and kept for the importer's lifetime, so every store
-                // and drawer shares one transaction and it is committed once.
+                // Created lazily on first use and kept until Evaluate ends, so every store and
+                // drawer shares one transaction and it is committed once.
                 if(_tr == null)
                 {
                     Database db = HostApplicationServices.WorkingDatabase;
@@ -151,8 +150,10 @@ namespace ZWGIS
             finally
             {
                 // Commits even after a failure, so anything stored or drawn before the exception
-                // stays in the drawing.
+                // stays in the drawing; the next Evaluate starts a new transaction.
                 tr.Commit();
+                _tr.Dispose();
+                _tr = null;
             }
         }
 

@@ -17,15 +17,19 @@ public class ShpEntities : List<ShpEntity>
     }
 
     /// <summary>
-    /// Opens and commits its own transaction on the active document.
+    /// Reads each entity's data in its own transaction on the active document, which has ended
+    /// when the constructor returns; entities without data are left out.
     /// </summary>
     public ShpEntities(ObjectIdCollection selected) : this()
     {
-        var tr = Application.
+        using (var tr = Application.
             DocumentManager.MdiActiveDocument.Database.
-            TransactionManager.StartTransaction();
-        init(selected, tr);
-        tr.Commit();
+            TransactionManager.StartTransaction())
+        {
+            init(selected, tr);
+            RemoveAll(e => e.Data == null);
+            tr.Commit();
+        }
     }
 
     public ShpEntities(ObjectIdCollection selected, Transaction tr) : this()
@@ -56,10 +60,12 @@ public class ShpEntities : List<ShpEntity>
 
         foreach (var i in selected)
         {
-            // A null result from the factory is still added; Data skips nulls, but Ids and Table
-            // do not.
+            // An object that is no shapefile entity gives null and is left out.
             var entity = ShpEntityFactory.Create((ObjectId)i, tr);
-            Add(entity);
+            if (entity != null)
+            {
+                Add(entity);
+            }
         }
     }
 
@@ -89,6 +95,11 @@ public class ShpEntities : List<ShpEntity>
             foreach (var ent in this)
             {
                 pb.Step();
+                if (ent.Data == null)
+                {
+                    continue;
+                }
+
                 foreach (var pair in ent.Data)
                 {
                     if (!table.Columns.Contains(pair.Key))
@@ -124,7 +135,7 @@ public class ShpEntities : List<ShpEntity>
 
             foreach (var ent in this)
             {
-                if (ent == null)
+                if (ent == null || ent.Data == null)
                 {
                     continue;
                 }

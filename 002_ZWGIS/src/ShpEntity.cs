@@ -46,8 +46,7 @@ namespace ZWGIS
         {
             get
             {
-                // Attributes are parsed once and cached, so later xdata edits through Update are
-                // not seen by this instance.
+                // Attributes are parsed once and cached until Update changes them.
                 if (_data != null) return _data;
                 string tableName = Tablename;
 // retrieve it from extended data
@@ -134,6 +133,7 @@ namespace ZWGIS
 
             ResultBuffer buf = new ResultBuffer(array);
             ent.XData = buf;
+            _data = null;
         }
 
         private bool isTag(TypedValue tv)
@@ -186,11 +186,12 @@ namespace ZWGIS
                         }
                     }
                 }
-                catch (System.Exception)
+                catch (System.Exception e)
                 {
+                    ZWPrinter.Print(e);
                 }
-                // Any failure while reading is swallowed and reported as null, the same as a
-                // missing table name.
+                // A failure while reading is printed and gives null, the same as a missing table
+                // name.
                 return null;
             }
         }

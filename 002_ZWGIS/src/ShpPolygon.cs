@@ -23,10 +23,10 @@ namespace ZWGIS
                     Point3d p = pl.GetPoint3dAt(i);
                     verts.Add(new NetTopologySuite.Geometries.CoordinateZ(p.X, p.Y, p.Z));
                 }
-                // NTS rings must end where they start, so the first vertex is appended when the
-                // ends are more than 1e-4 apart.
+                // NTS rings must end exactly where they start, so the first vertex is appended
+                // when the ends differ at all.
                 if(pl.Closed &
-                    verts[0].Distance(verts.Last()) > 1e-4)
+                    verts[0].Distance(verts.Last()) > 0)
                 {
                     verts.Add(new NetTopologySuite.Geometries.Coordinate(verts[0]));
                 }

@@ -63,8 +63,8 @@ namespace ZWGIS
         }
 
         /// <summary>
-        /// Any exception is printed and OK is still returned, so callers can only tell failure from
-        /// the early AlreadyInDb or InvalidInput results.
+        /// Any exception is printed and InvalidInput returned; otherwise the status of saving the
+        /// xdata is returned.
         /// </summary>
         ErrorStatus create()
         {
@@ -85,14 +85,14 @@ namespace ZWGIS
                 }
 
                 // --- write XData
-                ZWLibrary.XData.Save(model, rb,XDName,tr);
+                return ZWLibrary.XData.Save(model, rb,XDName,tr);
             }
             catch (System.Exception e)
             {
                 ZWLibrary.ZWPrinter.Print(e);
             }
 
-            return ErrorStatus.OK;
+            return ErrorStatus.InvalidInput;
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace ZWGIS
                 int position = Array.IndexOf(array, attribut);
                 array[position] = ZWGisData.asTypedValue(newFieldName);
 
-                ZWLibrary.XData.Save(model, new ResultBuffer(array), XDName,tr);
+                return ZWLibrary.XData.Save(model, new ResultBuffer(array), XDName,tr);
 
             }
             catch (System.Exception e)
@@ -172,7 +172,7 @@ namespace ZWGIS
                 ZWLibrary.ZWPrinter.Print(e);
             }
 
-            return ErrorStatus.OK;
+            return ErrorStatus.InvalidInput;
         }
 
         internal static ErrorStatus AddField(System.Data.DataTable table, System.Data.DataColumn column)
@@ -209,14 +209,14 @@ namespace ZWGIS
                 var rb = ZWLibrary.XData.Get(model, XDName,tr);
                 addColumn(ref rb, column);
 
-                ZWLibrary.XData.Save(model, rb, XDName, tr);
+                return ZWLibrary.XData.Save(model, rb, XDName, tr);
 
             }
             catch (System.Exception e)
             {
                 ZWLibrary.ZWPrinter.Print(e);
             }
-            return ErrorStatus.OK;
+            return ErrorStatus.InvalidInput;
         }
 
         private void addColumn(ref ResultBuffer rb, System.Data.DataColumn column)
@@ -259,9 +259,8 @@ namespace ZWGIS
         }
 
         /// <summary>
-        /// The first MoveNext skips the application name. After that every entry is compared,
-        /// definitions included, so a definition string equal to the column name also counts as a
-        /// match.
+        /// The first MoveNext skips the application name. After that the names are compared, and
+        /// the definition that follows each name is skipped.
         /// </summary>
         protected bool isDefined(System.Data.DataColumn column)
         {
@@ -276,6 +275,7 @@ namespace ZWGIS
             while (enumerator.MoveNext())
             {
                 if (enumerator.Current.Value.ToString() == column.ColumnName) isIn = true;
+                enumerator.MoveNext();
             }
             rb.Dispose();
 

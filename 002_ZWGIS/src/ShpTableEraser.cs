@@ -44,11 +44,12 @@ namespace ZWGIS
 
         /// <summary>
         /// Entity data is detached first, while the definition still names the table, and the
-        /// stored record and its registration are removed after that.
+        /// stored record and its registration are removed only after that succeeded.
         /// </summary>
         private ErrorStatus erase()
         {
-            removeInEntities();
+            var res = removeInEntities();
+            if (res != ErrorStatus.OK) return res;
             ZWLibrary.XData.Remove(model, XDName, tr);
             ZWLibrary.XDatas.EraseDefinition(XDName);
             return ErrorStatus.OK;

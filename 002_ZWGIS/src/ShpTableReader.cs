@@ -82,7 +82,7 @@ namespace ZWGIS
                 else if (type == ShpTableCreator.DOUBLE) value = Convert.ToDouble(splitted[1]);
                 else if (type == ShpTableCreator.INTEGER) value = Convert.ToInt32(splitted[1]);
                 else if (type == ShpTableCreator.SHORT) value = Convert.ToInt16(splitted[1]);
-                else if (type == ShpTableCreator.LONG) value = Convert.ToInt32(splitted[1]);
+                else if (type == ShpTableCreator.LONG) value = Convert.ToInt64(splitted[1]);
                 else if (type == ShpTableCreator.TIMESTAMP) value = Convert.ToDateTime(splitted[1]);
                 else if (type == ShpTableCreator.BOOL) value = Convert.ToBoolean(splitted[1]);
                 else value = col.DefaultValue;

@@ -19,7 +19,8 @@ namespace ZWGIS
 
         /// <summary>
         /// The order is: copy the entity data to the new name, write the new table record, then
-        /// erase the old table inside the same transaction.
+        /// erase the old table inside the same transaction, which is committed only when every
+        /// step succeeds.
         /// </summary>
         internal static ErrorStatus Run(string oldTableName, string newTableName)
         {
@@ -31,11 +32,14 @@ namespace ZWGIS
             var res = work.initialize();
             if (res != ErrorStatus.OK) return res;
 
-            // --- action
-            res = work.evaluate();
+            using (work.tr)
+            {
+                // --- action
+                res = work.evaluate();
 
-            // --- finalizing
-            work.finalize();
+                // --- finalizing
+                if (res == ErrorStatus.OK) work.finalize();
+            }
             if (res != ErrorStatus.OK) return res;
 
             return ErrorStatus.OK;

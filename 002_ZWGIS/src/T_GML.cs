@@ -9,14 +9,14 @@ namespace ZWGIS
 {
     /// <summary>
     /// Imports one surveyed height point. The test expects its X and Y to match the single gml:pos
-    /// pair.
+    /// pair, swapped.
     /// </summary>
     class T_GML_DrawPoint : T_ImportGML_TestCase
     {
         internal override string Text 
         { get{ 
                 // The verbatim string doubles its quotes. The point's srsName gives coordinates as
-                // two numbers in one gml:pos, taken here as X then Y.
+                // two numbers in one gml:pos, northing then easting.
                 return @"<?xml version=""1.0"" encoding=""UTF-8""?>
                <gml:FeatureCollection 
                 xmlns:bt=""urn:gugik:specyfikacje:gmlas:modelPodstawowy:1.0"" 
@@ -67,10 +67,11 @@ namespace ZWGIS
             // index when nothing was drawn.
             ZWAssert.False(drawn.Count == 0, ErrorStatus.NullObjectId);
 
-            // The reference point is the gml:pos pair (5507475.9, 6578377.47) with Z set to 0,
-            // since the GML point carries no height in its geometry.
+            // The reference point is the gml:pos pair (5507475.9, 6578377.47) with its axes swapped,
+            // as the drawer was created inverted, and Z set to 0, since the GML point carries no
+            // height in its geometry.
             ZWAssert.True((tr.GetObject(drawn[0], OpenMode.ForRead) as DBPoint)
-                .Position.DistanceTo(new ZwSoft.ZwCAD.Geometry.Point3d(5507475.9, 6578377.47, 0)) > 0.1, (ErrorStatus)337);
+                .Position.DistanceTo(new ZwSoft.ZwCAD.Geometry.Point3d(6578377.47, 5507475.9, 0)) < 0.1, (ErrorStatus)337);
         }
 
         /// <summary>
@@ -136,9 +137,9 @@ namespace ZWGIS
             // 11 is the full pair count from posList, including the closing pair that repeats the
             // first vertex.
             ZWAssert.Equals(p.NumberOfVertices, 11);
-            // Vertex 0 is compared with the first posList pair (5507407.26, 6578385.21) in 2D, so
-            // elevation plays no part.
-            ZWAssert.True(p.GetPoint2dAt(0).GetDistanceTo(new ZwSoft.ZwCAD.Geometry.Point2d(5507407.26, 6578385.21)) > 0.1);
+            // Vertex 0 is compared with the first posList pair (5507407.26, 6578385.21), axes
+            // swapped, in 2D, so elevation plays no part.
+            ZWAssert.True(p.GetPoint2dAt(0).GetDistanceTo(new ZwSoft.ZwCAD.Geometry.Point2d(6578385.21, 5507407.26)) < 0.1);
             // Because the ring's last vertex duplicates the first, the shape can close
             // geometrically whatever the Closed flag says.
             ZWAssert.False(p.Closed);

@@ -85,9 +85,9 @@ namespace ZWGIS
             // then throw instead of reporting a status.
             Polyline pl = this.tr.GetObject(drawn[0], OpenMode.ForRead) as Polyline;
             ZWAssert.Equals(pl.NumberOfVertices, 12, MismatchStatus);
-            // The first vertex is compared with the first posList pair, 5507439.64 6578338.70,
-            // using a 0.1 drawing-unit threshold.
-            ZWAssert.True(pl.GetPoint2dAt(0).GetDistanceTo(new Point2d(5507439.64, 6578338.70)) > 0.1, MismatchStatus);
+            // The first vertex is compared with the first posList pair, 5507439.64 6578338.70, axes
+            // swapped, using a 0.1 drawing-unit threshold.
+            ZWAssert.True(pl.GetPoint2dAt(0).GetDistanceTo(new Point2d(6578338.70, 5507439.64)) < 0.1, MismatchStatus);
             ZWAssert.False(pl.Closed, ClosedStatus);
         }
     }

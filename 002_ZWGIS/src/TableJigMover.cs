@@ -59,7 +59,7 @@ namespace ZWGIS
 			switch (PR.Status)
 			{
 			case PromptStatus.Keyword:
-				// The value of GetDouble is taken without checking its status.
+				// A scale that is not given keeps the current one.
 				double scale = askForScale();
 				resize(scale);
 				Scale = scale;
@@ -79,7 +79,8 @@ namespace ZWGIS
 		{
 			Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
 			var promtD = new PromptDoubleOptions(ZWGis_Text.Get("IDS_TableMover_NewScalePrompt"));
-			return ed.GetDouble(promtD).Value;
+			var result = ed.GetDouble(promtD);
+			return result.Status == PromptStatus.OK ? result.Value : Scale;
 		}
 
 		void resize(double newSize)

@@ -56,24 +56,23 @@ namespace ZWGIS
 		/// </summary>
 		internal static ZwSoft.ZwCAD.DatabaseServices.TypedValue asTypedValue(Type dataType, object val)
 		{
-			// The non-short-circuit & evaluates both sides; the result matches &&.
+			// The non-short-circuit & evaluates both sides; the result matches &&. The code is
+			// taken from the value that is stored.
 			if (dataType == typeof(string) & val is System.DBNull)
 			{
-				// code receives the Type object itself, not a value of that type, so it falls to
-				// the string branch whatever dataType is.
-				return new ZwSoft.ZwCAD.DatabaseServices.TypedValue(Convert.ToInt32(code(dataType)), "");
+				return new ZwSoft.ZwCAD.DatabaseServices.TypedValue(Convert.ToInt32(code("")), "");
 			}
 			if (dataType == typeof(int) & val is System.DBNull)
 			{
-				return new ZwSoft.ZwCAD.DatabaseServices.TypedValue(Convert.ToInt32(code(dataType)), 0);
+				return new ZwSoft.ZwCAD.DatabaseServices.TypedValue(Convert.ToInt32(code(0)), 0);
 			}
 			if (dataType == typeof(double) & val is System.DBNull)
 			{
-				return new ZwSoft.ZwCAD.DatabaseServices.TypedValue(Convert.ToInt32(code(dataType)), 0.0);
+				return new ZwSoft.ZwCAD.DatabaseServices.TypedValue(Convert.ToInt32(code(0.0)), 0.0);
 			}
 			else
 			{
-				return new ZwSoft.ZwCAD.DatabaseServices.TypedValue(Convert.ToInt32(code(dataType)), val);
+				return new ZwSoft.ZwCAD.DatabaseServices.TypedValue(Convert.ToInt32(code(val)), val);
 			}
 		}
 

@@ -33,8 +33,9 @@ namespace ZWGIS
 			}
 			try
 			{
-				string retValue = resourceManager.GetString(ID);
-				// Empty or missing entries are taken from the shared Gis_Texts.
+				string retValue = resourceManager?.GetString(ID);
+				// Empty or missing entries, or all of them when the resources did not load, are
+				// taken from the shared Gis_Texts.
 				if (string.IsNullOrEmpty(retValue))
 				{
 					return gis_Texts.get(ID);

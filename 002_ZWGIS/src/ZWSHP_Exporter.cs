@@ -64,7 +64,8 @@ namespace ZWGIS
         }
 
         /// <summary>
-        /// Any exception is reported as IncompleteObject, so the original error text is lost.
+        /// Any exception is reported as IncompleteObject; writing the file and its data print the
+        /// error text first.
         /// </summary>
         public ErrorStatus Run()
         {
@@ -167,6 +168,7 @@ namespace ZWGIS
             catch (System.Exception e)
             {
                 ZWPrinter.Print(e);
+                throw;
             }
         }
 
@@ -208,7 +210,7 @@ namespace ZWGIS
 
                 }
             }
-            catch (System.Exception e) { ZWPrinter.Print(e); }
+            catch (System.Exception e) { ZWPrinter.Print(e); throw; }
         }
 
     }

@@ -330,7 +330,7 @@ http://www.opengis.net/gml/3.2 http://schemas.opengis.net/gml/3.2.1/gml.xsd""
             var last_curve = geomKarto.LastChild.FirstChild;
             ZWAssert.NotNull(last_curve.Attributes);
             var actualLast = last_curve.Attributes[0].Value;
-            ZWAssert.Equals(expectedFirst, "geom.f93e7e72-99c6-4510-85d2-59619df18535");
+            ZWAssert.Equals(actualLast, "geom.cfbdf85c-71f8-4e87-801a-424c0d335b1b");
             // Runs the single-entity check as part of this evaluation; ZWAssert.Error receives the
             // status it returns.
             ZWAssert.Error(EnsureDataIsNotInSingleLine());
