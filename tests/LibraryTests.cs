@@ -67,7 +67,7 @@ namespace ZWGis.Tests
 			Assert.Equal(255, UIMath.HexToDec("ff"));
 			Assert.Equal(Math.PI / 4, UIMath.Atan(1, 1), 12);
 			Assert.Equal(-5 * Math.PI / 4, UIMath.Atan(1, -1), 12);
-			Assert.Equal(Math.PI, UIMath.Atan(1, 0));
+			Assert.Equal(Math.PI / 2, UIMath.Atan(1, 0));
 			Assert.Equal(0, UIMath.Atan(0, 0));
 			Assert.Equal(Math.PI / 4, UIMath.ComputeAngle(Point3d.Origin, new Point3d(2, 2, 0), Vector3d.XAxis, Matrix3d.Identity), 12);
 			Assert.Equal(new[] { "abc", "def" }, Library.UI_String.Split("abcdefg", 3));

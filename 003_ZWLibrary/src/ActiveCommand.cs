@@ -33,6 +33,7 @@ public class ActiveCommand {
 		}
 	public static void Commit() {
 			ActiveCommand.tr.Commit();
+			_tr.Dispose();
 			// Both fields are cleared, so the next access starts a new transaction and reopens the
 			// space in it.
 			_tr=null;

@@ -122,11 +122,11 @@ namespace ZWLibrary {
         /// KeyNotFoundException when none does.
         /// </summary>
         public string GetAttributeValue(string tag, Transaction tr) {
-            BlockReference br = tr.GetObject(_id, OpenMode.ForWrite, false) as BlockReference;
+            BlockReference br = tr.GetObject(_id, OpenMode.ForRead, false) as BlockReference;
             if ( br == null ) { throw new System.NullReferenceException(); }
             
             foreach ( ObjectId attId in br.AttributeCollection ) {
-                AttributeReference attRef = tr.GetObject( attId, OpenMode.ForWrite, false ) as AttributeReference;
+                AttributeReference attRef = tr.GetObject( attId, OpenMode.ForRead, false ) as AttributeReference;
                 if ( attRef == null ) { continue; }
 
                 if ( attRef.Tag == tag ) { return attRef.TextString; }
@@ -150,15 +150,14 @@ namespace ZWLibrary {
         }
 
         /// <summary>
-        /// Opens for write, so the reference must not be on a locked layer even though nothing is
-        /// changed.
+        /// Opens for read, so a reference on a locked layer can be checked too.
         /// </summary>
         public bool HasAttribute(string tag, Transaction tr) {
-            BlockReference br = tr.GetObject(_id, OpenMode.ForWrite, false) as BlockReference;
+            BlockReference br = tr.GetObject(_id, OpenMode.ForRead, false) as BlockReference;
             if (br == null) { throw new System.NullReferenceException(); }
 
             foreach ( ObjectId attId in br.AttributeCollection ) {
-                AttributeReference attRef = tr.GetObject( attId, OpenMode.ForWrite, false ) as AttributeReference;
+                AttributeReference attRef = tr.GetObject( attId, OpenMode.ForRead, false ) as AttributeReference;
                 if ( attRef == null ) { continue; }
 
                 if ( attRef.Tag == tag ) { return true; }
@@ -166,22 +165,20 @@ namespace ZWLibrary {
             return false;
         }
 
+        /// <summary>
+        /// Ends only a transaction that it started itself; a caller's open transaction stays open.
+        /// </summary>
         internal bool IsDynamic() {
-            using (Transaction tr = new ActiveTransaction().GetOrCreate()) {
-                bool isdynamic = _isDynamic(tr);
-                tr.Dispose();
-                return isdynamic;
-            }
+            ActiveTransaction active = new ActiveTransaction();
+            Transaction tr = active.GetOrCreate();
+            bool isdynamic = _isDynamic(tr);
+            active.Dispose();
+            return isdynamic;
         }
 
-        /// <summary>
-        /// Disposes the transaction passed in when the block is dynamic, so the caller must not use
-        /// it afterwards.
-        /// </summary>
         private bool _isDynamic(Transaction tr) {
             BlockReference block = tr.GetObject(_id, OpenMode.ForRead, false) as BlockReference;
             if (block.IsDynamicBlock) {
-                tr.Dispose();
                 return true;
             }
             return false;

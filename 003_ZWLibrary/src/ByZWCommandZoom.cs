@@ -27,17 +27,21 @@ public class ByZWCommandZoom : IZoomer {
 			_newTr=_tr;
 			return _tr;
 			}
-		void Commit() {
-			_tr.Commit();
-			_tr=null;
+		/// <summary>
+		/// Commit and Dispose end only a transaction this object started, so the finalizer finds
+		/// none left to commit.
+		/// </summary>
+		public void Commit() {
+			_tr?.Commit();
+			_tr=_newTr=null;
 			}
-		void Dispose() {
-			_tr.Dispose();
-			_tr=null;
+		public void Dispose() {
+			_tr?.Dispose();
+			_tr=_newTr=null;
 			}
 		/// <summary>
-		/// Only a transaction this object started is committed, and only when the object is
-		/// finalized.
+		/// Only a transaction this object started and nobody ended is committed, and only when the
+		/// object is finalized.
 		/// </summary>
 		~ActiveTransaction() {
 			if(_newTr!=null) _newTr.Commit();

@@ -62,6 +62,7 @@ namespace ZWLibrary {
 				var rs=new ResultBuffer();
 				rs.Add(new TypedValue(RTSTR,"\\"));
 				acedCmd(rs.UnmanagedObject);
+				rs.Dispose();
 				}
 			}
 		public static void ExecuteSynchronously(ResultBuffer cmd) {

@@ -23,6 +23,7 @@ namespace ZWLibrary
 		/// Создает новый экземпляр класса CornerSelector
 		/// </summary>
 		public CornerSelector()
+			: this("")
 		{
 		}
 
@@ -62,10 +63,11 @@ namespace ZWLibrary
 			_result = doc.Editor.GetCorner(_opts);
 			if (_result.Status == PromptStatus.Cancel)
 			{
-				// Cancellation is reported as UserBreak.
+				// Cancellation is reported as UserBreak, any other answer that is no point as
+				// InvalidInput.
 				return ZwSoft.ZwCAD.Runtime.ErrorStatus.UserBreak;
 			}
-			return ZwSoft.ZwCAD.Runtime.ErrorStatus.OK;
+			return _result.Status == PromptStatus.OK ? ZwSoft.ZwCAD.Runtime.ErrorStatus.OK : ZwSoft.ZwCAD.Runtime.ErrorStatus.InvalidInput;
 		}
 
 		/// <summary>

@@ -37,10 +37,9 @@ namespace ZWLibrary {
             return new Extents3d();
         }
         /// <summary>
-        /// Extents3d is a struct, so this adds the point to a copy and the caller's value stays
-        /// unchanged.
+        /// Extents3d is a struct, so it is taken by reference and the caller's value grows.
         /// </summary>
-        public static void AddPoint(this Extents3d ext, Point2d px) { ext.AddPoint( new Point3d( px.X, px.Y, 0 ) ); }
+        public static void AddPoint(this ref Extents3d ext, Point2d px) { ext.AddPoint( new Point3d( px.X, px.Y, 0 ) ); }
 
         /// <summary>
         /// For empty extents the values are meaningless; check for the default value first.
@@ -59,7 +58,8 @@ namespace ZWLibrary {
         /// Builds from two corners at Z 0, e.g. min (1,2) and max (5,4) gives width 4 and height 2.
         /// </summary>
         public static Extents3d ToExtents(this Library.BBox area) {
-            Extents3d ext = new Extents3d();
+            // Default extents hold the origin, so the box starts at its first corner.
+            Extents3d ext = new Extents3d(new Point3d(area.Min.X, area.Min.Y, 0), new Point3d(area.Min.X, area.Min.Y, 0));
             ext.AddPoint(new Point3d(area.Min.X, area.Min.Y, 0));
             ext.AddPoint(new Point3d(area.Max.X, area.Max.Y, 0));
             return ext;

@@ -21,12 +21,12 @@ namespace ZWLibrary {
 			// ucs is static, shared by all instances, and refreshed on every Evaluate.
 			ucs =edi.CurrentUserCoordinateSystem;
 			PromptResult pr = edi.Drag(this );
-			// Only a null result yields false.
+			// A null result, or a drag that was not completed, yields false.
 			if(pr == null) {
 				ZWPrinter.Print(ErrorStatus.InvalidInput);
 				return false;
 				}
-			return true;
+			return pr.Status == PromptStatus.OK;
 		}
 		protected override SamplerStatus Sampler(JigPrompts prompts) {
 			var entity = (BlockReference)Entity;

@@ -36,13 +36,13 @@ namespace ZWLibrary
 		{
 			Document doc = Application.DocumentManager.MdiActiveDocument;
 			_result = doc.Editor.GetPoint(_opts);
-			// Only Cancel is treated as a break; other non-OK statuses still return OK, so
-			// Selected may then hold no real point.
+			// Only Cancel is treated as a break; any other answer that is no point gives
+			// InvalidInput.
 			if(_result.Status == PromptStatus.Cancel) 
 			{
 				return ErrorStatus.UserBreak;
 			}
-			return ErrorStatus.OK;
+			return _result.Status == PromptStatus.OK ? ErrorStatus.OK : ErrorStatus.InvalidInput;
 		}
 	}
 }

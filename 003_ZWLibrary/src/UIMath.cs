@@ -45,7 +45,7 @@ namespace ZWLibrary
 		/// <returns>Возвращает результат арктангенса по МНк</returns>
 		public static double Atan(double y, double x)
 		{
-			// Worked values: Atan(1, 1) = π/4, Atan(1, -1) = -5π/4, Atan(1, 0) = π, Atan(0, 0) =
+			// Worked values: Atan(1, 1) = π/4, Atan(1, -1) = -5π/4, Atan(1, 0) = π/2, Atan(0, 0) =
 			// 0.
 			const double pi = Math.PI;
 
@@ -59,11 +59,11 @@ namespace ZWLibrary
 			}
 			else if (y > 0)
 			{
-				return pi;
+				return pi / 2;
 			}
 			else if (y < 0)
 			{
-				return -pi;
+				return -pi / 2;
 			}
 			return 0;
 		}

@@ -84,8 +84,8 @@ namespace ZWLibrary
         /// <param name="tr">事务对象</param>
         private static void AddRegAppTableRecord(string regAppName, Transaction tr)
         {
-            // Failures are only printed, so a later XData assignment may still fail with an
-            // unregistered name.
+            // A failure is printed and thrown on, so no XData is assigned under an unregistered
+            // name.
             try
             {
                 var doc = Application.DocumentManager.MdiActiveDocument;
@@ -104,6 +104,7 @@ namespace ZWLibrary
             catch (System.Exception ex)
             {
                 ZWPrinter.Print(ex);
+                throw;
             }
         }
 

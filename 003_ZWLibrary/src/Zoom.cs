@@ -30,7 +30,8 @@ namespace ZWLibrary {
 			Database db=HostApplicationServices.WorkingDatabase;
 			// Recomputes Extmin and Extmax so that stale extents are not used.
 			db.UpdateExt(true);
-			ext.AddPoint(db.Extmin);
+			// Default extents hold the origin, so the box starts at Extmin.
+			ext=new Extents3d(db.Extmin,db.Extmin);
 			ext.AddPoint(db.Extmax);
 			Editor edi = doc.Editor;
 			using(ViewTableRecord view=edi.GetCurrentView()) {

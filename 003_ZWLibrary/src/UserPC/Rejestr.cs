@@ -11,7 +11,9 @@ namespace UserPC {
 		public static string Read(string path,string val) {
 			RegistryKey subKey = Registry.LocalMachine.OpenSubKey(path);
 			if(subKey==null)throw new KeyNotFoundException(path);
-			return (string)subKey.GetValue(val);
+			string value=(string)subKey.GetValue(val);
+			subKey.Close();
+			return value;
 			}
 		public static void Save(string path,string key,string val) {
 			RegistryKey subKey = Registry.LocalMachine.OpenSubKey(path,true);
