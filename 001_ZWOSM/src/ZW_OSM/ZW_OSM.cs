@@ -26,8 +26,9 @@ namespace ZW_OSM
             try
             {
                 // If initResources failed, resourceManager is still null and this throws, which
-                // falls through to the fallback text.
-                return resourceManager.GetString(ID);
+                // falls through to the fallback text, as a missing ID does.
+                string text = resourceManager.GetString(ID);
+                if (text != null) return text;
             }
             catch (Exception)
             {
