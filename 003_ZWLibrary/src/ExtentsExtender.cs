@@ -60,7 +60,6 @@ namespace ZWLibrary {
         public static Extents3d ToExtents(this Library.BBox area) {
             // Default extents hold the origin, so the box starts at its first corner.
             Extents3d ext = new Extents3d(new Point3d(area.Min.X, area.Min.Y, 0), new Point3d(area.Min.X, area.Min.Y, 0));
-            ext.AddPoint(new Point3d(area.Min.X, area.Min.Y, 0));
             ext.AddPoint(new Point3d(area.Max.X, area.Max.Y, 0));
             return ext;
         }
