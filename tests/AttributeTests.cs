@@ -250,14 +250,14 @@ namespace ZWGis.Tests
 			var plain = new Polyline();
 			plain.AddVertexAt(0, new Point2d(0, 0), 0, 0, 0);
 			plain.AddVertexAt(1, new Point2d(1, 0), 0, 0, 0);
+			ObjectId[] others;
 			using (var tr = Cad.Start())
 			{
 				// Neither a text nor a polyline without data is a row of the query's table.
-				ids = ids.Concat(new[] { Cad.Add(tr, new DBText()).ObjectId, Cad.Add(tr, plain).ObjectId }).ToArray();
+				others = new[] { Cad.Add(tr, new DBText()).ObjectId, Cad.Add(tr, plain).ObjectId };
 				tr.Commit();
 			}
-			Assert.Equal(new[] { ids[1], ids[2] }, new ZwShp_Selector(new ObjectIdCollection(ids)).Select("[AREA] > 6").ToArray());
-			ids = ids.Take(3).ToArray();
+			Assert.Equal(new[] { ids[1], ids[2] }, new ZwShp_Selector(new ObjectIdCollection(ids.Concat(others).ToArray())).Select("[AREA] > 6").ToArray());
 			var area = new Shp_SelectorByArea(ids[0]);
 			area.Evaluate();
 			Assert.Equal(new[] { ids[0], ids[1] }, area.ToSelect.ToArray());
