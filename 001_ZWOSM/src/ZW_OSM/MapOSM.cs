@@ -46,9 +46,9 @@ namespace ZW_OSM
         {
             // Each download gets a random file name, so a new backdrop never overwrites a file
             // that an earlier raster may still reference.
-            string PATH = RandomPath();
-            import(PATH);
-            _map = new ZWLibrary.Raster(PATH);
+            string path = RandomPath();
+            import(path);
+            _map = new ZWLibrary.Raster(path);
             var size = ZWLibrary.CurentView.Size;
             _map.Insert(ZWLibrary.CurentView.Min.As2D(), size, tr); }
         private static void import(string path)

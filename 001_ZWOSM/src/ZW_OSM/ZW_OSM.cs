@@ -43,8 +43,8 @@ namespace ZW_OSM
         {
             try
             {
-                string DIRTY = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\ZW_OSM_LP.dll";
-                Assembly lp = Assembly.UnsafeLoadFrom(DIRTY);
+                string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\ZW_OSM_LP.dll";
+                Assembly lp = Assembly.UnsafeLoadFrom(path);
                 resourceManager = new System.Resources.ResourceManager("LP.Properties.Resources", lp);
             }
             catch (Exception)
