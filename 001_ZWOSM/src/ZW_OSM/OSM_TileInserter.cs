@@ -34,24 +34,24 @@ namespace ZW_OSM
             // exception.
             if (_tile is NullTileFile) return ErrorStatus.InvalidInput;
             ZWLibrary.Raster raster = new ZWLibrary.Raster(_tile.PathToInsert());
-            Point PX = TilePositionReader.BottomLeft(_tile.Tile);
-            Point proj = ReProjected(PX);
+            Point bottomLeft = TilePositionReader.BottomLeft(_tile.Tile);
+            Point reprojected = ReProjected(bottomLeft);
             // The raster is anchored at the reprojected bottom-left corner and sized from the
             // reprojected opposite corners.
-            Map = raster.Insert(proj.ToZWPoint(), Size(_tile.Tile), Tr);
+            Map = raster.Insert(reprojected.ToZWPoint(), Size(_tile.Tile), Tr);
             return ErrorStatus.Ok;
         }
 
         private Point ReProjected(Point px)
         {
-            Point QX = PointConverter.Convert(px, DefaultProjection.Projection, Projection);
+            Point converted = PointConverter.Convert(px, DefaultProjection.Projection, Projection);
             // A direct conversion that returns NaN is retried through WGS84 to Pseudo-Mercator and
             // then on to the target projection.
-            if (double.IsNaN(QX.X))
+            if (double.IsNaN(converted.X))
             {
-                QX = PointConverter.Convert(PointConverter.Convert(px, WGS84, WGS84PseudoMercator), WGS84PseudoMercator, Projection);
+                converted = PointConverter.Convert(PointConverter.Convert(px, WGS84, WGS84PseudoMercator), WGS84PseudoMercator, Projection);
             }
-            return QX;
+            return converted;
         }
         private ProjectionInfo WGS84 => ProjectionInfo.FromEpsgCode(4326);
         private ProjectionInfo WGS84PseudoMercator => ProjectionInfo.FromEpsgCode(3857);

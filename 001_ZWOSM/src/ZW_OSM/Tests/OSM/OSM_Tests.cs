@@ -39,9 +39,9 @@ namespace ZW_OSM.Tests.OSM
             startTransaction();
             // Target and source are both Pseudo-Mercator, yet the asserts expect degrees.
             DotSpatial.Projections.ProjectionInfo projection = DotSpatial.Projections.ProjectionInfo.FromEpsgCode(3857);
-            OSM_ZWMapInserter chade = new OSM_ZWMapInserter(Request, projection, tr);
-            chade.Draw();
-            _map = chade.Drawn;
+            OSM_ZWMapInserter inserter = new OSM_ZWMapInserter(Request, projection, tr);
+            inserter.Draw();
+            _map = inserter.Drawn;
             return ErrorStatus.Ok;
         }
         public override void Evaluate()
