@@ -54,7 +54,7 @@ namespace ZW_OSM
             Library.ITextProvider texts = new OSM_Texts();
             var browser = new OSM_NanoBrowser(userDataFolder, texts, DefaultMapLink);
             browser.AskForParams();
-            SelLeafletParams = browser.SelectedParams() as OSM_Params;
+            SelLeafletParams = browser.SelectedParams();
             // Cancelling the dialog yields the null-object params, not null.
             if (SelLeafletParams is OSM_Params_Null) return ErrorStatus.UserBreak;
             // The browser's final view becomes the starting link next time.
