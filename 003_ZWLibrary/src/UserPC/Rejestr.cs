@@ -8,10 +8,10 @@ namespace UserPC {
 		/// Reads under HKEY_LOCAL_MACHINE. A missing key throws KeyNotFoundException, a missing
 		/// value returns null, and a non-string value fails the cast.
 		/// </summary>
-		public static string Read(string path,string val) {
+		public static string Read(string path,string key) {
 			RegistryKey subKey = Registry.LocalMachine.OpenSubKey(path);
 			if(subKey==null)throw new KeyNotFoundException(path);
-			string value=(string)subKey.GetValue(val);
+			string value=(string)subKey.GetValue(key);
 			subKey.Close();
 			return value;
 			}
@@ -23,8 +23,8 @@ namespace UserPC {
 			}
 		public static void Append(string path,string key,string val) {
 			// A missing value reads as null, which concatenates as empty, so val alone is stored.
-			string xx =Read(path,key)+val;
-			Save(path,key,xx);
+			string value =Read(path,key)+val;
+			Save(path,key,value);
 			}
 		}
 	}
