@@ -68,11 +68,11 @@ namespace ZWLibrary {
 		public static void ExecuteSynchronously(ResultBuffer cmd) {
 			// The first item in cmd must be the command name, because it names the command to wait
 			// for.
-			var enmrt= cmd.GetEnumerator();
-			enmrt.MoveNext();
-			var nm=enmrt.Current.Value.ToString();
+			var enumerator= cmd.GetEnumerator();
+			enumerator.MoveNext();
+			var name=enumerator.Current.Value.ToString();
 			Command(cmd);
-			waitToTheEnd(nm);
+			waitToTheEnd(name);
 			}
 
 		}
