@@ -87,13 +87,13 @@ namespace ZWLibrary
 			// Halving both components leaves the angle unchanged, since Atan only sees their
 			// ratio.
 			Vector3d vector = new Vector3d((endPoint.X - startPoint.X) / 2d, (endPoint.Y - startPoint.Y) / 2d, (endPoint.Z - startPoint.Z) / 2d);
-			double num1 = vector.DotProduct(xdir);
+			double x = vector.DotProduct(xdir);
 			Vector3d zAxis = Vector3d.ZAxis;
 			zAxis = zAxis.TransformBy(ucs);
 			// The component along ucs Z × xdir. With identity ucs, xdir = X and a segment from
-			// (0,0,0) to (2,2,0), both num1 and num2 are 1, giving π/4.
-			double num2 = vector.DotProduct(zAxis.CrossProduct(xdir));
-			return UIMath.Atan(num2, num1);
+			// (0,0,0) to (2,2,0), both x and y are 1, giving π/4.
+			double y = vector.DotProduct(zAxis.CrossProduct(xdir));
+			return UIMath.Atan(y, x);
 		}
 		#endregion
 	}
