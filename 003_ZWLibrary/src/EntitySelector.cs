@@ -71,9 +71,9 @@ namespace ZWLibrary
 				// pickfirst set of the active editor.
 				ed.SetImpliedSelection(ids);
 			}
-			catch (System.Exception val)
+			catch (System.Exception ex)
 			{
-				ZWPrinter.Print(val);
+				ZWPrinter.Print(ex);
 			}
 		}
 
