@@ -59,7 +59,6 @@ namespace ZWLibrary
             var rid = Def();
             RasterImage image = new RasterImage();
             image.ImageDefId = rid.ObjectId;
-            var _ = Vector3d.YAxis;
             var v1 = new Vector3d(size.X, 0, 0);
             var v2 = new Vector3d(0, size.Y, 0);
 
