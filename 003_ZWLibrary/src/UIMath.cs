@@ -17,8 +17,7 @@ namespace ZWLibrary
 			// Uppercase, left-padded with zeros to at least digits. For example, DecToHex(255, 4)
 			// gives "00FF". Longer values are not cut, and -1 gives "FFFFFFFF".
 			var formatForString = "X" + digits.ToString();
-			var hex = dec.ToString(formatForString);
-			return hex;
+			return dec.ToString(formatForString);
 		}
 		#endregion
 

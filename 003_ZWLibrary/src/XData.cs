@@ -158,9 +158,7 @@ namespace ZWLibrary
         {
             var ent = tr.GetObject(id, OpenMode.ForRead);
             // A null result means the object holds no XData under that application name.
-            ResultBuffer xdata = ent.GetXDataForApplication(Label);
-            if (xdata != null) return xdata;
-            return null;
+            return ent.GetXDataForApplication(Label);
         }
 
         /// <summary>
@@ -172,9 +170,7 @@ namespace ZWLibrary
         public static ResultBuffer Get(DBObject obj, string Label)
         {
             // The object must already be open; no transaction is involved.
-            ResultBuffer xdata = obj.GetXDataForApplication(Label);
-            if (xdata != null) return xdata;
-            return null;
+            return obj.GetXDataForApplication(Label);
         }
     }
 }
