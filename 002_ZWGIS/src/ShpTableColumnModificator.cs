@@ -93,7 +93,7 @@ namespace ZWGIS
 
             var field = array.First(s => s.Value.ToString() == column.ColumnName);
             int position = Array.IndexOf(array, field);
-            array[position + 1] = decode(column);
+            array[position + 1] = encodeColumn(column);
 
             var res = ZWLibrary.XData.Save(model, new ZwSoft.ZwCAD.DatabaseServices.ResultBuffer(array),XDName,tr);
             

@@ -222,14 +222,14 @@ namespace ZWGIS
         private void addColumn(ref ResultBuffer rb, System.Data.DataColumn column)
         {
             rb.Add(ZWGisData.asTypedValue(column.ColumnName));
-            rb.Add(decode(column));
+            rb.Add(encodeColumn(column));
         }
 
         /// <summary>
         /// Builds the definition string "type" or "type:default"; for example an int column with
         /// default 5 gives "in:5". Types outside the list are stored as "null".
         /// </summary>
-        protected TypedValue decode(System.Data.DataColumn column)
+        protected TypedValue encodeColumn(System.Data.DataColumn column)
         {
             string type;
 

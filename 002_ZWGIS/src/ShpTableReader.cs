@@ -40,7 +40,7 @@ namespace ZWGIS
                 if (!enumerator.MoveNext()) break;
                 var def = enumerator.Current;
 
-                var col = encode(colname, def);
+                var col = decodeColumn(colname, def);
                 Table.Columns.Add(col);
             }
 
@@ -51,7 +51,7 @@ namespace ZWGIS
         /// Splitting at the first colon only keeps any colons inside a string default. An unknown
         /// type token leaves the column type null.
         /// </summary>
-        private DataColumn encode(TypedValue colname, TypedValue def)
+        private DataColumn decodeColumn(TypedValue colname, TypedValue def)
         {
             string name = colname.Value.ToString();
 
