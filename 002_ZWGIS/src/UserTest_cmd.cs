@@ -7,11 +7,8 @@ namespace ZWGIS
 {
 	class UserTest_cmd
 	{
-		/// <summary>
-		/// The command name does not match the method name.
-		/// </summary>
 		[CommandMethod("WMSTest")]
-		public static void ExportDrillingHoles()
+		public static void WMSTest()
 		{
 			Test_ZWWMS_Import.Run();
 		}
