@@ -30,12 +30,12 @@ namespace ZWGIS
 
             using (var tr = db.TransactionManager.StartTransaction())
             {
-                var shapefile = ShpEntityFactory.Create(Item, tr).feature;
-                var env = shapefile.Envelope;
+                var geometry = ShpEntityFactory.Create(Item, tr).feature;
+                var env = geometry.Envelope;
                 // The buffer is 0.1% of the envelope diagonal; for example, a 300 by 400 envelope
                 // has a 500 diagonal, giving a 0.5 buffer, which catches touching neighbours.
                 var distance = env.Coordinates[0].Distance(env.Coordinates[2]) * 0.001;
-                var buffer = shapefile.Buffer(distance);
+                var buffer = geometry.Buffer(distance);
 
                 var sel = SSGet.ByCrossingPoligon(Coordinates(buffer));
                 // When nothing crosses, the method commits and returns, and ToSelect stays null.
