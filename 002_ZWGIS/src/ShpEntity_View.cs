@@ -61,7 +61,7 @@ namespace ZWGIS
                 new PropertyDescriptor[gEntity.Count + delta];
 
             ShpProperty tb = new ShpProperty(ZWGis_Text.Get("IDS_Count"), _gisEntities.AllItemsCount, true);
-            dynamicDescs[0] = (PropertyDescriptor)
+            dynamicDescs[0] =
                 new ShpGeneralPropertyDescriptor(ref tb, attributes);
             int i = 0;
             foreach (var pair in gEntity)
@@ -71,7 +71,7 @@ namespace ZWGIS
                 // Every row gets the same category, so all attributes are grouped under a single
                 // table label.
                 myProperty.Table = tableName();
-                dynamicDescs[i + delta] = (PropertyDescriptor)
+                dynamicDescs[i + delta] =
                           new ShpPropertyDescriptor(ref myProperty, attributes);
 
                 i++;

@@ -55,7 +55,7 @@ namespace ZWGIS
             // Uses the middle of the bounding box; for concave shapes that point can lie outside
             // the shape.
             Point3d center = (Tr.GetObject(_id, OpenMode.ForRead) as Polyline).GeometricExtents.MinPoint;
-            return center + (((Entity)(Tr.GetObject(_id, OpenMode.ForRead) as Polyline)).GeometricExtents.MaxPoint - center) / 2.0;
+            return center + ((Tr.GetObject(_id, OpenMode.ForRead) as Polyline).GeometricExtents.MaxPoint - center) / 2.0;
         }
     }
 }

@@ -65,7 +65,7 @@ namespace ZWGIS
 
             // The base constructor receives "0", which is replaced here for each entity before
             // base.Evaluate runs.
-            var obj = ShpEntityFactory.Create(id, (Transaction)Tr).Data[_field];
+            var obj = ShpEntityFactory.Create(id, Tr).Data[_field];
             if(obj is null) return ErrorStatus.NotApplicable;
 
             _layerName = obj.ToString();
@@ -134,10 +134,10 @@ namespace ZWGIS
             var labeler = new ShpLabeler(_opts);
 
             // --- get item at id
-            var item = ShpEntityFactory.Create(id, (Transaction)Tr);
+            var item = ShpEntityFactory.Create(id, Tr);
             
             // --- be ready to draw labels
-            labeler.tr = (Transaction)Tr;
+            labeler.tr = Tr;
             labeler.ActiveSpace = Space;
 
             // --- label
