@@ -152,9 +152,8 @@ namespace ZWGIS
         /// The block is only moved, by the shift of its insertion point. Rotation, scale and the
         /// block's contents are not reprojected.
         /// </summary>
-        private void transform(BlockReference block)
+        private void transform(BlockReference br)
         {
-            var br = block;
             var p = br.Position;
             // For example, if the insertion point maps from (10,20,0) to (15,18,0), every point of
             // the reference moves by (5,-2,0).

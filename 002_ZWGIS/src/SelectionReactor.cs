@@ -51,7 +51,6 @@ internal class SelectionReactor
 
     private static ObjectIdCollection GetSelected()
     {
-        var ss = SSGet.GetActive();
-        return ss;
+        return SSGet.GetActive();
     }
 }

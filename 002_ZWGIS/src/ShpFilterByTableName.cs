@@ -19,9 +19,7 @@ namespace ZWGIS
         /// <returns></returns>
         internal static ObjectIdCollection Filter(string tableName)
         {
-            ObjectIdCollection ids = 
-                SSGet.ByXData(tableName);
-            return ids;
+            return SSGet.ByXData(tableName);
         }
     }
 }
