@@ -30,14 +30,14 @@ namespace ZWGIS
 		/// </summary>
 		public DialogResult Select()
 		{
-			ZwSoft.ZwCAD.Windows.ColorDialog swd = new ZwSoft.ZwCAD.Windows.ColorDialog();
-			DialogResult result = swd.ShowDialog();
+			ZwSoft.ZwCAD.Windows.ColorDialog dialog = new ZwSoft.ZwCAD.Windows.ColorDialog();
+			DialogResult result = dialog.ShowDialog();
 			if (result != DialogResult.OK)
 			{
 				return result;
 			}
 			
-			_color = swd.Color;
+			_color = dialog.Color;
 			return result;
 		}
 	}
