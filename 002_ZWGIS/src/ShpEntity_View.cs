@@ -54,17 +54,17 @@ namespace ZWGIS
             // Returning null leaves the grid with no rows when nothing is selected.
             if(_gisEntities.Count== 0) return null;
 
-            Dictionary<string,object> gEntity = _gisEntities.Data;
+            Dictionary<string,object> data = _gisEntities.Data;
             // Slot 0 is kept for the count row, so attribute i goes to index i + 1.
             int delta = 1;
             PropertyDescriptor[] dynamicDescs=
-                new PropertyDescriptor[gEntity.Count + delta];
+                new PropertyDescriptor[data.Count + delta];
 
             ShpProperty tb = new ShpProperty(ZWGis_Text.Get("IDS_Count"), _gisEntities.AllItemsCount, true);
             dynamicDescs[0] =
                 new ShpGeneralPropertyDescriptor(ref tb, attributes);
             int i = 0;
-            foreach (var pair in gEntity)
+            foreach (var pair in data)
             {
                 // ToString throws on a null attribute value.
                 ShpProperty myProperty = new ShpProperty(pair.Key, pair.Value.ToString(), false);
