@@ -133,16 +133,16 @@ namespace ZWGIS.WMS
         /// </summary>
         private Point2dCollection trimCoords(Transaction tr)
         {
-            // Inverting PixelToModelTransform gives the model-to-pixel transform, despite the
-            // variable name.
-            Matrix3d pixelToModel = (tr.GetObject(_img.ObjectId, OpenMode.ForWrite) as RasterImage).PixelToModelTransform.Inverse();
+            // Inverting PixelToModelTransform gives the model-to-pixel transform, which takes the
+            // boundary's vertices into image pixels.
+            Matrix3d modelToPixel = (tr.GetObject(_img.ObjectId, OpenMode.ForWrite) as RasterImage).PixelToModelTransform.Inverse();
             // The selected curve is cast to Polyline, so any other curve type gives null here.
             Point3dCollection p3c = (tr.GetObject(selCurve, OpenMode.ForRead) as Polyline).Coordinates3d();
             Point2dCollection p2c = new Point2dCollection();
             Plane plane = new Plane();
             foreach (Point3d p3 in p3c)
             {
-                Point2d p2 = p3.TransformBy(pixelToModel).Convert2d(plane);
+                Point2d p2 = p3.TransformBy(modelToPixel).Convert2d(plane);
                 p2c.Add(p2);
             }
             return p2c;
