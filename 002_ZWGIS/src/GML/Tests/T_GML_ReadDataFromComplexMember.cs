@@ -310,12 +310,12 @@ http://www.opengis.net/gml/3.2 http://schemas.opengis.net/gml/3.2.1/gml.xsd""
             ZWAssert.Equals(featureMember.ChildNodes.Count, 1);
             // featureMember -> feature element; the id checked next belongs to the feature
             // (KR_ObiektKarto.3452647), not to the MultiCurve.
-            var multicurve = featureMember.FirstChild.FirstChild;
-            ZWAssert.NotNull(multicurve.Attributes);
-            ZWAssert.Equals(multicurve.Attributes[0].Value, "KR_ObiektKarto.3452647");
+            var feature = featureMember.FirstChild.FirstChild;
+            ZWAssert.NotNull(feature.Attributes);
+            ZWAssert.Equals(feature.Attributes[0].Value, "KR_ObiektKarto.3452647");
             // Relative search from the feature element; namespaces come from the result document
             // so the prefixes in GML_MultiCurve.xPath resolve against what the reader wrote.
-            var geomKarto = multicurve.SelectSingleNode(GML_MultiCurve.xPath, NameSpaces(xml_node));
+            var geomKarto = feature.SelectSingleNode(GML_MultiCurve.xPath, NameSpaces(xml_node));
             ZWAssert.NotNull(geomKarto.Attributes);
             // The MultiCurve keeps the gml:id from the imported file rather than getting a new
             // one.
