@@ -324,8 +324,8 @@ http://www.opengis.net/gml/3.2 http://schemas.opengis.net/gml/3.2.1/gml.xsd""
             // fixture order.
             var first_curve = geomKarto.FirstChild.FirstChild;
             ZWAssert.NotNull(first_curve.Attributes);
-            var expectedFirst = first_curve.Attributes[0].Value;
-            ZWAssert.Equals(expectedFirst, "geom.f93e7e72-99c6-4510-85d2-59619df18535");
+            var actualFirst = first_curve.Attributes[0].Value;
+            ZWAssert.Equals(actualFirst, "geom.f93e7e72-99c6-4510-85d2-59619df18535");
             // MultiCurve -> last curveMember -> Curve, i.e. the 24th curve in fixture order.
             var last_curve = geomKarto.LastChild.FirstChild;
             ZWAssert.NotNull(last_curve.Attributes);
