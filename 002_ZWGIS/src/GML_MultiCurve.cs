@@ -43,13 +43,13 @@ namespace ZWGIS
             {
                 // Uses the base class XPath rather than this class's MultiCurve path, so it
                 // selects the member curve nodes.
-                var gRings = node.SelectNodes(base.XPath(), NameSpaceManager);
-                if (gRings.Count == 0)
+                var curves = node.SelectNodes(base.XPath(), NameSpaceManager);
+                if (curves.Count == 0)
                 {
                     // A node with no matching members draws nothing and adds no child drawers.
                     return;
                 }
-                foreach (var e in gRings)
+                foreach (var e in curves)
                 {
                     // Each curve is built from the parent of the matched node.
                     GML_Curve curve = new GML_Curve(((XmlNode)e).ParentNode,_drawInverted,_tr);
