@@ -23,10 +23,10 @@ namespace ZWMS
 
         public static Boolean IsMarked(DBObject map)
         {
-            ResultBuffer tV = ZWLibrary.XData.Get(map, TAG);
-            if (tV == null)
+            ResultBuffer xdata = ZWLibrary.XData.Get(map, TAG);
+            if (xdata == null)
                 return false;
-            ResultBufferEnumerator e = tV.GetEnumerator();
+            ResultBufferEnumerator e = xdata.GetEnumerator();
             // The first value is the 1001 application name, so IsMarked compares that name with
             // TAG, not the map path.
             e.MoveNext();
