@@ -28,10 +28,10 @@ namespace ZWGIS
 
         static void Init_Drawing_New_Or_Open_Reactors()
         {
-            DocumentCollection dr = Application.DocumentManager;
+            DocumentCollection documents = Application.DocumentManager;
             // The handlers are never removed, and OnFinalize does nothing to unsubscribe them.
-            dr.DocumentCreated += OnDocumentCreated;
-            dr.DocumentDestroyed += OnDocumentDestroyed;
+            documents.DocumentCreated += OnDocumentCreated;
+            documents.DocumentDestroyed += OnDocumentDestroyed;
         }
 
         static void OnDocumentDestroyed(object sender, DocumentDestroyedEventArgs e)
