@@ -61,9 +61,9 @@ namespace WMS
                     // status.
                     if (!wc.ResponseHeaders[HttpResponseHeader.ContentType].StartsWith("image/"))
                     {
-                        map.ES = new WebException(Encoding.UTF8.GetString(data));
+                        map.Error = new WebException(Encoding.UTF8.GetString(data));
                         Result = Status.Error_raster_not_downloaded;
-                        ZWLibrary.ZWPrinter.Print(_txts.get("IDS_falied_to_download_map") + " " + map.ES.Message);
+                        ZWLibrary.ZWPrinter.Print(_txts.get("IDS_falied_to_download_map") + " " + map.Error.Message);
                         return;
                     }
                     Directory.CreateDirectory(_mapsLocalization);
@@ -74,7 +74,7 @@ namespace WMS
             }
             catch (WebException e)
             {
-                map.ES = e;
+                map.Error = e;
                 Result = Status.ERROR_connecting;
                 ZWLibrary.ZWPrinter.Print(_txts.get("IDS_falied_to_connect") + " " + e.Message);
             }

@@ -9,7 +9,7 @@ namespace ZWMS
     public class ZWWMS_Map
     {
         public WMS.WMS_SelectedParams _wmsparams;
-        public Exception ES;
+        public Exception Error;
         /// <summary>
         /// The downloaded image file.
         /// </summary>
@@ -23,6 +23,6 @@ namespace ZWMS
         /// <summary>
         /// A map is valid when getting it raised no error.
         /// </summary>
-        public bool IsValidMap() => ES == null;
+        public bool IsValidMap() => Error == null;
     }
 }
