@@ -46,11 +46,11 @@ namespace ZWGIS
         {
             // Every node that matches the subclass XPath is drawn. If none match, nothing is
             // grouped or saved.
-            XmlNodeList curves = node.SelectNodes(this.XPath(), this.NameSpaceManager);
+            XmlNodeList nodes = node.SelectNodes(this.XPath(), this.NameSpaceManager);
             node.SelectNodes("*", this.NameSpaceManager);
-            if (curves.Count == 0)
+            if (nodes.Count == 0)
                 return;
-            foreach (var item in curves)
+            foreach (var item in nodes)
             {
                 this.Draw(item as XmlNode);
             }
