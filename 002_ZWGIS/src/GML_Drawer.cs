@@ -47,7 +47,6 @@ namespace ZWGIS
             // Every node that matches the subclass XPath is drawn. If none match, nothing is
             // grouped or saved.
             XmlNodeList nodes = node.SelectNodes(this.XPath(), this.NameSpaceManager);
-            node.SelectNodes("*", this.NameSpaceManager);
             if (nodes.Count == 0)
                 return;
             foreach (var item in nodes)
