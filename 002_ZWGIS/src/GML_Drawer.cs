@@ -129,7 +129,7 @@ namespace ZWGIS
         protected NetTopologySuite.Geometries.Geometry Geometry(XmlNode gmlNode)
         {
             var reader = new NetTopologySuite.IO.GML2.GMLReader();
-            return reader.Read(gmlNode.OuterXml.ToString());
+            return reader.Read(gmlNode.OuterXml);
         }
 
         protected virtual void joinAsGroup()
