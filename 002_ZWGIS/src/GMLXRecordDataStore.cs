@@ -29,8 +29,7 @@ namespace ZWGIS
             String XmlString = xelement.ToString();
             // Namespace declarations with a prefix are removed to keep the stored text short. For
             // example, ' xmlns:gml="…"' is deleted, but a default xmlns stays.
-            string s = System.Text.RegularExpressions.Regex.Replace(XmlString.Trim(), " xmlns:(.*?)=(\".*?\")", "");
-            return s;
+            return System.Text.RegularExpressions.Regex.Replace(XmlString.Trim(), " xmlns:(.*?)=(\".*?\")", "");
         }
 
         public ErrorStatus Save(XmlNode data)

@@ -159,8 +159,7 @@ namespace ZWGIS
 
         private void importNameSpaces()
         {
-            XmlNamespaceManager nsManager = reader.Namespaces;
-            new GML_ZWNamespaceStore(tr).Save(nsManager);
+            new GML_ZWNamespaceStore(tr).Save(reader.Namespaces);
         }
 
         private void importSchemas()
