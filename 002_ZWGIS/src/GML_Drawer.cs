@@ -46,11 +46,10 @@ namespace ZWGIS
         {
             // Every node that matches the subclass XPath is drawn. If none match, nothing is
             // grouped or saved.
-            XmlNodeList curves = node.SelectNodes(this.XPath(), this.NameSpaceManager);
-            node.SelectNodes("*", this.NameSpaceManager);
-            if (curves.Count == 0)
+            XmlNodeList nodes = node.SelectNodes(this.XPath(), this.NameSpaceManager);
+            if (nodes.Count == 0)
                 return;
-            foreach (var item in curves)
+            foreach (var item in nodes)
             {
                 this.Draw(item as XmlNode);
             }
@@ -130,7 +129,7 @@ namespace ZWGIS
         protected NetTopologySuite.Geometries.Geometry Geometry(XmlNode gmlNode)
         {
             var reader = new NetTopologySuite.IO.GML2.GMLReader();
-            return reader.Read(gmlNode.OuterXml.ToString());
+            return reader.Read(gmlNode.OuterXml);
         }
 
         protected virtual void joinAsGroup()

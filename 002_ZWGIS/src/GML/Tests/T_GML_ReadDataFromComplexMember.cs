@@ -310,12 +310,12 @@ http://www.opengis.net/gml/3.2 http://schemas.opengis.net/gml/3.2.1/gml.xsd""
             ZWAssert.Equals(featureMember.ChildNodes.Count, 1);
             // featureMember -> feature element; the id checked next belongs to the feature
             // (KR_ObiektKarto.3452647), not to the MultiCurve.
-            var multicurve = featureMember.FirstChild.FirstChild;
-            ZWAssert.NotNull(multicurve.Attributes);
-            ZWAssert.Equals(multicurve.Attributes[0].Value, "KR_ObiektKarto.3452647");
+            var feature = featureMember.FirstChild.FirstChild;
+            ZWAssert.NotNull(feature.Attributes);
+            ZWAssert.Equals(feature.Attributes[0].Value, "KR_ObiektKarto.3452647");
             // Relative search from the feature element; namespaces come from the result document
             // so the prefixes in GML_MultiCurve.xPath resolve against what the reader wrote.
-            var geomKarto = multicurve.SelectSingleNode(GML_MultiCurve.xPath, NameSpaces(xml_node));
+            var geomKarto = feature.SelectSingleNode(GML_MultiCurve.xPath, NameSpaces(xml_node));
             ZWAssert.NotNull(geomKarto.Attributes);
             // The MultiCurve keeps the gml:id from the imported file rather than getting a new
             // one.
@@ -324,8 +324,8 @@ http://www.opengis.net/gml/3.2 http://schemas.opengis.net/gml/3.2.1/gml.xsd""
             // fixture order.
             var first_curve = geomKarto.FirstChild.FirstChild;
             ZWAssert.NotNull(first_curve.Attributes);
-            var expectedFirst = first_curve.Attributes[0].Value;
-            ZWAssert.Equals(expectedFirst, "geom.f93e7e72-99c6-4510-85d2-59619df18535");
+            var actualFirst = first_curve.Attributes[0].Value;
+            ZWAssert.Equals(actualFirst, "geom.f93e7e72-99c6-4510-85d2-59619df18535");
             // MultiCurve -> last curveMember -> Curve, i.e. the 24th curve in fixture order.
             var last_curve = geomKarto.LastChild.FirstChild;
             ZWAssert.NotNull(last_curve.Attributes);
