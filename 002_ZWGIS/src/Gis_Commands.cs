@@ -89,7 +89,7 @@ namespace ZWGIS
             new GML_Importer(path.StringResult, true).Evaluate();
         }
 
-        // Attribute jobs and the palette
+        // Attributes and the palette
 
         /// <summary>
         /// The entities of the picked table that match the query become the selection; when none
